@@ -1,0 +1,15 @@
+using dranevel.IO;
+using UnityEngine;
+
+public class DragInformation
+{
+    public TransitionDirection CurrentDirection;
+    public float ScreenPercentage;
+
+    //Constructor
+    public DragInformation(TransitionDirection td, float per)
+    {
+        CurrentDirection = td;
+        ScreenPercentage = per;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PigeonNode : MonoBehaviour
+{
+    public int NodeID;
+    public GameObject Node;
+}

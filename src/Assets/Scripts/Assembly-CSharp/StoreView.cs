@@ -78,7 +78,7 @@ public class StoreView : dranevel.UI.UIView
     private int _pigeonPrice0 = 5;
     private int _pigeonPrice1 = 25;
     private int _pigeonPrice2 = 50;
-    private int _pigeonPrice3 = 100;
+    private int _pigeonPrice3 = 200;
 
     private DragInformation dragInformation;
     private PlayerStatsFile playerStats;

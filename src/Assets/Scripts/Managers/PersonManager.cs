@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using dranevel.UI;
 using dranevel.Utilities;
-using SampleClassLibrary;
 
 /// <summary>
 /// This is one of the top level managers.  It handles all of the persons in the world

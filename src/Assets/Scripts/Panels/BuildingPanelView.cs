@@ -1,4 +1,3 @@
-using dranevel.Events;
 using dranevel.UI;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using dranevel.UI;
-using dranevel.Persistence;
 
 public class CameraView : UIView
 {

@@ -1,4 +1,3 @@
-using dranevel.IO;
 using UnityEngine;
 using UnityEngine.UI;
 

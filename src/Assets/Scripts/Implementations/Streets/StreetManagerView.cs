@@ -1597,7 +1597,7 @@ public class StreetManagerView : UIView
         {
             StreetSlotElement temp = (StreetSlotElement)Elements[i];
             // Just for filling up the active slots... the people slots can add themselves accordingly. 
-            if(temp.SlotType == ItemType.ACTIVE && temp.IsActive)
+            if(temp.SlotType == ItemType.OBJECT && temp.IsActive)
             {
                 return true;
             }

@@ -32,7 +32,7 @@ public class AchievementElement : ListElement
 		_achievement = obj;
 		AchievementText.text = _achievement.AchievementName;
 		AchievementDescText.text = _achievement.AchievementDesc;
-		if (_achievement.RewardType == RewardTypes.REGULARPIGEON)
+		if (_achievement.RewardType == PigeonValueType.REGULAR)
 			PigeonImage.sprite = RegularPigeon;
 		else
 			PigeonImage.sprite = GoldPigeon;
@@ -69,7 +69,7 @@ public class AchievementElement : ListElement
 			ClaimButton.interactable = false;
 			SetClaimed ();
 			PawStampAnimator.SetTrigger ("PawStamp");
-			if (_achievement.RewardType == RewardTypes.REGULARPIGEON)
+			if (_achievement.RewardType == PigeonValueType.REGULAR)
 				StreetManagerView.Instance.AddToPigeonWallet (_achievement.RewardVal, false);
 			else
 				StreetManagerView.Instance.AddToGoldPigeonWallet (_achievement.RewardVal, false);

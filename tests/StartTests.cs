@@ -1,0 +1,14 @@
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void NewGameOpensTheStreetWithItsBuildingsAndTheTutorial()
+    {
+        Play("show");
+        Assert.Contains("Open views: BackgroundView, StreetView, PigeonStreetView, UIView, Tutorial", Log.ToString());
+        Item[] placed = Street.ItemManager.ActiveItemArray;
+        Assert.Equal(new[] { "Treat Truck", "The Stand", "Subway Stand" }, new[] { placed[0].ItemName, placed[8].ItemName, placed[16].ItemName });
+        Assert.False(Stats.TutorialCompleted);
+    }
+}

@@ -27,6 +27,23 @@ public abstract class GameTest : IDisposable
 
     protected static PlayerStatsFile Stats => Street.GetPlayerStats();
 
+    /// <summary>Quits as the player does and starts the game again on the same save folder.</summary>
+    protected void Restart()
+    {
+        Program.Play("quit");
+        UnityHost.Quit();
+        UnityHost.Reset();
+        Program.Start(Data);
+    }
+
+    /// <summary>A saved game whose tutorial is over, loaded as the game loads it.</summary>
+    protected void SkipTutorial()
+    {
+        Stats.TutorialCompleted = true;
+        Street.SaveData("test");
+        Restart();
+    }
+
     protected void Play(params string[] lines)
     {
         foreach (string line in lines)

@@ -1,0 +1,54 @@
+using System.Linq;
+using Xunit;
+
+public class RuleTests : GameTest
+{
+    private static Person Dog(string name) => Street.GetPersonList().First(p => p.Name == name);
+
+    [Theory]
+    [InlineData("Winston", DayTime.MIDNIGHT, true)]
+    [InlineData("Spike", DayTime.DAY, false)]
+    [InlineData("Spike", DayTime.DUSK, true)]
+    [InlineData("Spike", DayTime.MIDNIGHT, true)]
+    public void DogsComeOnlyAtTheirTimesOfDay(string name, DayTime time, bool comes)
+    {
+        Assert.Equal(comes, Dog(name).CheckForTime(time));
+    }
+
+    [Fact]
+    public void EveryNeedMustBeMetAndEachWantAddsAQuarter()
+    {
+        SkipTutorial();
+        Assert.Equal((0f, 0f), (Dog("Winston").AreNeedsMet(), Dog("Biscuit").AreNeedsMet()));
+        Play("tap Sign0", "tap Provision0", "tap RefitBack", "wait 1");
+        Assert.Equal((1f, 1f, 0f), (Dog("Winston").AreNeedsMet(), Dog("Biscuit").AreNeedsMet(), Dog("Kenji").AreNeedsMet()));
+        Play("key B", "tap Sign8", "tap Provision2", "tap RefitBack");
+        Assert.Equal(1.25f, Dog("Winston").AreNeedsMet());
+    }
+
+    [Fact]
+    public void AUsedUpConsumableFreesItsSlot()
+    {
+        SkipTutorial();
+        Play("key V", "key V", "tap StoreButton", "wait 1", "tap StoreRight", "tap BuyItem0", "tap Slot5");
+        Item mug = Street.ItemManager.GetItemByName("NY Mug");
+        Assert.Same(mug, Street.ItemManager.ActiveItemArray[5]);
+        Play("key Alpha0");
+        Assert.Null(Street.ItemManager.ActiveItemArray[5]);
+        Assert.False(mug.IsActive);
+        Assert.Equal("ItemArt_PlotSmall", ((StreetSlotElement)Street.Elements[5]).SlotImage.sprite.name);
+        Assert.Empty(Street.StreetAttractionsList);
+    }
+
+    [Fact]
+    public void AnEmptiedProvisionTakesItsVisitorsAway()
+    {
+        SkipTutorial();
+        Play("tap Sign0", "tap Provision0", "tap RefitBack", "key Alpha0");
+        int visits = Street.VisitLogList.Count;
+        Assert.True(Street.ItemManager.ActiveItemArray[0].ActiveProvision.GetHealth() <= 0);
+        Assert.Empty(Street.StreetAttractionsList);
+        Play("key Alpha0");
+        Assert.Equal(visits, Street.VisitLogList.Count);
+    }
+}

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using dranevel.UI;
+using dranevel.Utilities;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class StoreTests : GameTest
+{
+    public StoreTests()
+    {
+        SkipTutorial();
+    }
+
+    private static StoreView Store => (StoreView)UIViewController.Instance.GetUIView("StoreView");
+
+    private static Item Find(string name) => Street.ItemManager.GetItemByName(name);
+
+    [Fact]
+    public void StoreBrowsesSortsAndSellsAnItemForItsPrice()
+    {
+        Stats.IsFirstPurcahse = false;
+        Street.AddToGoldPigeonWallet(30);
+        Play("tap StoreButton", "wait 1", "tap StoreRight", "show PageText", "tap SortButton", "tap Sort1", "show SortButton",
+            "show BuyItem0", "tap BuyItem0", "tap BuyOnly", "show BuyItem0");
+        string log = Log.ToString();
+        Assert.Contains("PageText \"2/5\"", log);
+        Assert.Contains("SelectedSortText \"High-Low\"", log);
+        Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"25\"", log);
+        Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"Place\"", log);
+        Assert.Equal(5, Stats.Gold_wealth);
+        Assert.True(Find("Statue of Liberty").IsOwned);
+    }
+
+    [Fact]
+    public void PigeonExchangeTradesAtItsFourRates()
+    {
+        Street.AddToPigeonWallet(200);
+        Street.AddToGoldPigeonWallet(30);
+        Play("tap StoreButton", "wait 1", "tap StoreLeft");
+        int[][] wallets = { new[] { 225, 25 }, new[] { 375, 0 }, new[] { 325, 5 }, new[] { 125, 30 } };
+        for (int i = 0; i < 4; i++)
+        {
+            Play("tap Exchange" + i, "tap ExchangeYes");
+            Assert.Equal(wallets[i], new[] { Stats.Regular_Wealth, Stats.Gold_wealth });
+        }
+    }
+
+    [Theory]
+    [InlineData(199, false)]
+    [InlineData(200, true)]
+    public void FourthExchangeIsOfferedFromTwoHundredRegularPigeons(int regular, bool offered)
+    {
+        Street.AddToPigeonWallet(regular);
+        Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap Exchange3");
+        Assert.Equal(offered, Store.PigeonStoreElements[3].StoreElementCore.color.a == 1f);
+        Assert.Equal(offered, Store.PigeonConfirmationPanel.activeSelf);
+    }
+
+    [Fact]
+    public void GoldStoreButtonsAnswerUnpaidAndLeaveTheWallet()
+    {
+        Street.AddToGoldPigeonWallet(7);
+        Play("tap StoreButton", "wait 1", "tap GoldStoreButton", "tap BuyGold0", "wait 1", "tap BuyGold1", "wait 1", "tap BuyGold2",
+            "wait 1", "tap BuyGold3", "tap RestorePurchases");
+        for (int i = 1; i <= 4; i++)
+        {
+            Assert.Contains("OnPurchaseFailed: FAIL. Product: 'com.dranevel.centralbark.anpigeons_" + i + "'", Log.ToString());
+        }
+        Assert.Equal(7, Stats.Gold_wealth);
+    }
+
+    [Theory]
+    [InlineData(1, 50)]
+    [InlineData(2, 110)]
+    [InlineData(3, 275)]
+    [InlineData(4, 550)]
+    public void ProcessedPurchaseCreditsItsGold(int product, int gold)
+    {
+        IAPManager iap = GameObject.Find("Managers").GetComponent<IAPManager>();
+        iap.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("com.dranevel.centralbark.anpigeons_" + product))));
+        Assert.Equal(gold, Stats.Gold_wealth);
+    }
+
+    [Fact]
+    public void PurchaseAndRefitAreRefusedWithoutEnoughPigeons()
+    {
+        Street.AddToPigeonWallet(30);
+        Street.AddToGoldPigeonWallet(4);
+        Play("tap StoreButton", "wait 1", "tap BuyItem0", "tap BuyItem1", "tap StoreBack", "wait 1",
+            "tap Sign0", "tap Provision1", "tap Provision2");
+        Assert.False(Find("Balloon").IsOwned);
+        Assert.False(Find("Cat Toy").IsOwned);
+        Assert.False(Store.ConfirmationPanel.activeSelf);
+        Assert.Equal("Empty", Street.ItemManager.ActiveItemArray[0].ActiveProvision.Name);
+        Assert.Equal(new[] { 30, 4 }, new[] { Stats.Regular_Wealth, Stats.Gold_wealth });
+    }
+
+    [Theory]
+    [InlineData(false, false)]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void StoreHidesStandsUntilTheParkAndShopsUntilTheSubway(bool park, bool subway)
+    {
+        Stats.ParkAccess = park;
+        Stats.SubwayAccess = subway;
+        Play("tap StoreButton", "wait 1", "show StoreLayout", "tap StoreRight", "show StoreLayout", "tap StoreRight", "show StoreLayout");
+        Assert.Equal(park, Log.ToString().Contains("\"Music Stand\""));
+        Assert.Equal(subway, Log.ToString().Contains("\"Shopping Bag\""));
+    }
+
+    [Fact]
+    public void DatabasesImportEmptyCellsIntsAndBools()
+    {
+        List<Person> people = Street.GetPersonList();
+        Assert.Equal(new[] { "Winston", "Biscuit" }, new[] { people[0].Name, people[1].Name });
+        Assert.Equal("", people[0].SpecialObject);
+        Assert.Equal("", people[1].InterestNeeds);
+        Assert.False(people[0].DoesHold);
+        Assert.True(people[1].DoesHold);
+        Assert.Equal(20, people[6].PigeonValue);
+        Assert.Equal(20, Find("Sweets Truck").ItemValue);
+        Assert.Equal(PigeonValueType.GOLD, Find("Sweets Truck").GetValueType());
+        Provision bone = Find("Treat Truck").ProvisionList[2];
+        Assert.Equal(("Golden Bone", 5, "Gold", 240, 6), (bone.Name, bone.RefitPrice, bone.PriceType, bone.Health, bone.Tokens));
+        List<TutorialText> texts = CSVImporter.GenerateList<TutorialText>(Resources.Load<TextAsset>("Database/Tutorial - Strings"));
+        Assert.Equal(6, texts.Count);
+        Assert.StartsWith("Great! Now open the store< your", texts[1].TutText);
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StreetTests : GameTest
+{
+    public StreetTests()
+    {
+        SkipTutorial();
+    }
+
+    private static string SlotArt(int slot) => Street.Elements[slot].GetComponent<Image>().sprite.name;
+
+    [Fact]
+    public void ItemsArePlacedReplacedAndReturnedInStreetSlots()
+    {
+        Street.AddToPigeonWallet(80);
+        Item[] placed = Street.ItemManager.ActiveItemArray;
+        Play("tap StoreButton", "wait 1", "tap StoreRight", "tap StoreRight", "tap BuyItem3", "tap Slot2", "wait 1");
+        Assert.Equal("Tennis Ball", placed[2].ItemName);
+        Assert.Equal(("Tennis Ball", "ItemArt_TennisBall"), (Street.Elements[2].name, SlotArt(2)));
+        Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap BuyItem1", "tap BuyAndPlace", "tap Slot1", "tap ReplaceYes", "wait 1");
+        Assert.Equal("Park Bench", placed[1].ItemName);
+        Assert.Equal("ItemArt_Bench", SlotArt(1));
+        Assert.Null(placed[2]);
+        Assert.Equal(0, Stats.Regular_Wealth);
+        Play("tap StoreButton", "wait 1", "show BuyItem1", "tap BuyItem1");
+        Assert.Contains("ItemName \"Park Bench\"\n  PriceText \"Return\"", Log.ToString());
+        Assert.Null(placed[1]);
+        Assert.Equal("ItemArt_PlotLarge", SlotArt(1));
+        Assert.True(Street.ItemManager.GetItemByName("Park Bench").IsOwned);
+    }
+
+    [Fact]
+    public void RefitFillsTheBuildingsProvisionForItsPrice()
+    {
+        Street.AddToPigeonWallet(50);
+        Street.AddToGoldPigeonWallet(5);
+        Item truck = Street.ItemManager.ActiveItemArray[0];
+        Play("tap Sign0", "tap Provision1");
+        Assert.Equal(("Epic Burger", 180, 10), (truck.ActiveProvision.Name, truck.ActiveProvision.GetHealth(), Stats.Regular_Wealth));
+        Assert.Equal(4, Street.ItemManager.IsProvActive());
+        Play("tap Provision2", "tap RefitYes");
+        Assert.Equal(("Golden Bone", 240, 0), (truck.ActiveProvision.Name, truck.ActiveProvision.GetHealth(), Stats.Gold_wealth));
+        Assert.Equal(6, Street.ItemManager.IsProvActive());
+    }
+
+    [Fact]
+    public void ParkAndSubwayCostFiftyGoldAndAreReachedByDragging()
+    {
+        Street.AddToGoldPigeonWallet(100);
+        Transform main = Street.StreetSegments[0].transform;
+        Transform subway = Street.UnderStreet.transform;
+        Play("drag 100 1000 1540 1000");
+        Assert.Equal(720f, main.localPosition.x);
+        Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap StoreLeft", "tap BuyPark", "tap StreetYes", "wait 1");
+        Assert.Equal((50, true, 2160f), (Stats.Gold_wealth, Stats.ParkAccess, main.localPosition.x));
+        Play("drag 1540 1000 100 1000");
+        Assert.True(main.localPosition.x < 2160f);
+        Play("tap StoreButton", "wait 1", "tap BuySubway", "tap StreetYes", "wait 1");
+        Assert.Equal((0, true, 0f), (Stats.Gold_wealth, Stats.SubwayAccess, subway.localPosition.y));
+        Play("drag 700 2000 700 600");
+        Assert.True(subway.localPosition.y < 0f);
+    }
+}

@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
         Program.Play("quit");
         UnityHost.Quit();
         UnityHost.Reset();
+        UnityHost.Seed(1);
         Program.Start(Data);
     }
 

@@ -1,0 +1,34 @@
+using System.Linq;
+using Xunit;
+
+public class MailTests : VisitorTest
+{
+    [Fact]
+    public void OpeningEachMailEmptiesWhatItReports()
+    {
+        WinstonVisits();
+        Stats.PackageReady = true;
+        Play("tap JournalButton", "show Letter(Clone)", "tap Letter(Clone)");
+        Assert.Contains("LetterText \"Hi! Welcome! My name is Winston! I enjoy snacking.\"", Log.ToString());
+        Assert.Equal(new[] { true }, Street.FirstVisitLogList.Select(letter => letter.IsASpeical));
+        Play("wait 3", "tap Letter(Clone)", "wait 1", "tap StickerLetter(Clone)", "wait 3", "tap StickerLetter(Clone)", "wait 1", "tap Package(Clone)");
+        Assert.Empty(Street.FirstVisitLogList);
+        Assert.False(Stats.PackageReady);
+        Play("wait 1", "tap LogLetter(Clone)");
+        Assert.Empty(Street.VisitLogList);
+        Play("wait 3", "tap LogLetter(Clone)", "wait 1");
+        Assert.Equal("Open views: BackgroundView, StreetView, PigeonStreetView, UIView", OpenViews());
+        Assert.Equal(("1/3", "3/10"), (Quest("Welcome Gifts"), Quest("You've Got Mail")));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void JournalOpensOnlyWhenThereIsMail(bool package)
+    {
+        SkipTutorial();
+        Stats.PackageReady = package;
+        Play("tap JournalButton");
+        Assert.Equal(package, OpenViews().Contains("VisitorLogAlert"));
+    }
+}

@@ -1,0 +1,45 @@
+using System.Linq;
+using Xunit;
+
+public class TutorialTests : VisitorTest
+{
+    [Fact]
+    public void PlayerTakesTheTutorialFromStepZeroToCompleted()
+    {
+        string[] commands = { "wait 2", "tap CentrePanel", "tap Sign0", "tap Provision0", "tap RefitBack", "wait 1",
+            "tap CentrePanel", "tap StoreButton", "tap BuyItem0", "tap Slot2", "tap CentrePanel", "tap Pigeon(Clone)", "tap PIGEON", "tap PIGEON",
+            "pause", "resume", "tap CameraButton", "tap _Winston", "tap Shutter", "tap CollectionButton", "tap CollectionButton", "wait 1",
+            "tap CentrePanel", "tap JournalButton", "tap MailBack", "tap CentrePanel" };
+        int[] steps = commands.Select(command =>
+        {
+            Play(command);
+            return Stats.TutorialSteps;
+        }).ToArray();
+        Assert.Equal(new[] { 0, 1, 1, 1, 1, 2, 2, 2, 2, 3, 4, 4, 4, 5, 6, 6, 7, 7, 7, 7, 7, 8, 8, 9, 10, 11 }, steps);
+        Assert.True(Stats.TutorialCompleted);
+        Assert.Equal((100, 10), (Stats.Regular_Wealth, Stats.Gold_wealth));
+        Assert.Equal(1, Street.GetPersonList()[0].GetVisitCount());
+    }
+
+    [Fact]
+    public void HudButtonsOpenTheirViewsAndCancelClosesThem()
+    {
+        Play("wait 2");
+        Assert.All(UIPanelView.Instance.UIList, button => Assert.True(button.InStart));
+        Play("tap UITab");
+        Assert.DoesNotContain(UIPanelView.Instance.UIList, button => button.InStart);
+        SkipTutorial();
+        Play("tap StoreButton", "wait 1");
+        Assert.EndsWith("UIView, StoreView", OpenViews());
+        Assert.True(UIPanelView.Instance.UIList[2].InStart);
+        Play("tap CancelButton", "wait 1");
+        Assert.EndsWith("UIView", OpenViews());
+        Assert.DoesNotContain(UIPanelView.Instance.UIList, button => button.InStart);
+        Play("tap CollectionButton", "wait 2");
+        Assert.EndsWith("UIView, CollectionView", OpenViews());
+        Play("tap CollectionButton", "wait 2", "tap SettingsButton");
+        Assert.EndsWith("UIView, SettingsView, AchievementsView", OpenViews());
+        Play("tap CancelButton");
+        Assert.EndsWith("UIView", OpenViews());
+    }
+}

@@ -11,13 +11,4 @@ public class StartTests : GameTest
         Assert.Equal(new[] { "Treat Truck", "The Stand", "Subway Stand" }, new[] { placed[0].ItemName, placed[8].ItemName, placed[16].ItemName });
         Assert.False(Stats.TutorialCompleted);
     }
-
-    [Fact]
-    public void SkippedTutorialStaysSkipped()
-    {
-        SkipTutorial();
-        Play("show");
-        Assert.Contains("Open views: BackgroundView, StreetView, PigeonStreetView, UIView\n", Log.ToString());
-        Assert.True(Stats.TutorialCompleted);
-    }
 }

@@ -191,7 +191,7 @@ public static class Program
     /// <summary>The active objects of the tree, depth-first.</summary>
     private static IEnumerable<Transform> Active(Transform t)
     {
-        if (t == null || !t.gameObject.activeInHierarchy)
+        if (!t.gameObject.activeInHierarchy)
         {
             yield break;
         }

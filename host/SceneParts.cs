@@ -35,7 +35,6 @@ public partial class StreetScene
         return rect;
     }
 
-    /// <summary>An inactive prefab root carrying an Image with this sprite.</summary>
     private static GameObject ImagePrefab(string name, Sprite sprite)
     {
         GameObject prefab = Obj(name, null, false);
@@ -69,7 +68,6 @@ public partial class StreetScene
         return component;
     }
 
-    /// <summary>Fills the prefab's blank parts and registers it as an asset at that Resources path.</summary>
     private static GameObject Register(string path, GameObject prefab)
     {
         FillTree(prefab.transform);
@@ -89,7 +87,6 @@ public partial class StreetScene
         return names.Select(Art).ToArray();
     }
 
-    /// <summary>One blank clip per value of the enum, named after it.</summary>
     private static AudioClip[] Clips(Type sounds)
     {
         return Enum.GetNames(sounds).Select(n => AudioClip.Create(n, 1, 1, 44100, false)).ToArray();

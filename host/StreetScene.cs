@@ -285,14 +285,14 @@ public partial class StreetScene
         return Register("Prefabs/Pigeons/" + name, pigeon);
     }
 
-    /// <summary>A letter prefab of the mail stack or the sticker book; the envelope is its Button.</summary>
-    private static LetterElement LetterPrefab(string name)
+    /// <summary>A letter or package prefab of the mail stack or the sticker book; the envelope is its Button.</summary>
+    private static T LetterPrefab<T>(string name, Func<T, UnityAction> onClick) where T : MailElement
     {
         GameObject letter = Obj(name, null, false);
         letter.AddComponent<Image>();
-        LetterElement element = letter.AddComponent<LetterElement>();
-        letter.AddComponent<Button>().onClick.AddListener(element.ClickObject);
-        return Register("Prefabs/UIElements/" + name, letter).GetComponent<LetterElement>();
+        T element = letter.AddComponent<T>();
+        letter.AddComponent<Button>().onClick.AddListener(onClick(element));
+        return Register("Prefabs/UIElements/" + name, letter).GetComponent<T>();
     }
 
     /// <summary>The HUD (view "UIView"): the menu buttons, the wallets, the drop tab and the cancel button.</summary>
@@ -400,7 +400,7 @@ public partial class StreetScene
         Btn("BookLeft", book, () => _collection.ChangePage(-1));
         Btn("BookRight", book, () => _collection.ChangePage(1));
         _collection.OpenStickerButtonObj = Btn("OpenSticker", _collection.transform, _collection.OpenLetter, false).gameObject;
-        _collection.StickerLetterPrefab = LetterPrefab("StickerLetter");
+        _collection.StickerLetterPrefab = LetterPrefab<LetterElement>("StickerLetter", e => e.ClickObject);
     }
 
     /// <summary>A dog's page: 8 photos, back, and the delete confirmation.</summary>
@@ -430,14 +430,10 @@ public partial class StreetScene
         log.AddComponent<Image>();
         _mail.VistorLogUIList = log.AddComponent<UIList>();
         _mail.visitLogObj = log.transform;
-        _mail.VisitLetterPrefab = LetterPrefab("Letter");
+        _mail.VisitLetterPrefab = LetterPrefab<LetterElement>("Letter", e => e.ClickObject);
         _mail.StickerLetterPrefab = _collection.StickerLetterPrefab;
-        _mail.VisitorLetterPrefab = LetterPrefab("LogLetter");
-        GameObject package = Obj("Package", null, false);
-        package.AddComponent<Image>();
-        PackageElement gift = package.AddComponent<PackageElement>();
-        package.AddComponent<Button>().onClick.AddListener(gift.ClickObject);
-        _mail.PackagePrefab = Register("Prefabs/UIElements/Package", package).GetComponent<PackageElement>();
+        _mail.VisitorLetterPrefab = LetterPrefab<LetterElement>("LogLetter", e => e.ClickObject);
+        _mail.PackagePrefab = LetterPrefab<PackageElement>("Package", e => e.ClickObject);
     }
 
     /// <summary>The building refit panel ("BuildingRefitView") with one element per provision of a building.</summary>

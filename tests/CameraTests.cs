@@ -39,6 +39,7 @@ public class CameraTests : VisitorTest
     public void PhotoOfAVisitingDogIsKeptAndWrittenToPicFile()
     {
         WinstonVisits();
+        Assert.NotEmpty(GameObject.Find("_Winston").GetComponent<Animator>().Triggers);
         Play("tap CameraButton", "tap _Winston", "tap Shutter");
         Assert.Equal(new[] { 0 }, PictureManager.Instance.PictureList.Select(photo => photo.PersonID));
         Assert.Contains("\"PersonID\":0", File.ReadAllText(Path.Combine(Data, "PicFile.json")));

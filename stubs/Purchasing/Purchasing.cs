@@ -8,15 +8,13 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult { Complete }
 
-    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum InitializationFailureReason { }
 
     public enum PurchaseFailureReason { PurchasingUnavailable }
 
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
 
@@ -28,23 +26,15 @@ namespace UnityEngine.Purchasing
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
-    public interface IStoreExtension
-    {
-    }
-
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
 
-    public interface IPurchasingModule
-    {
-    }
-
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         public static StandardPurchasingModule Instance()
         {
@@ -56,7 +46,7 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<Product> Products = new List<Product>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(StandardPurchasingModule first)
         {
             return new ConfigurationBuilder();
         }
@@ -143,7 +133,7 @@ namespace UnityEngine.Purchasing
                 _listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
             }
 
-            public T GetExtension<T>() where T : IStoreExtension
+            public T GetExtension<T>()
             {
                 return (T)(object)this;
             }

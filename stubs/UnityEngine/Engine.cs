@@ -86,7 +86,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in go.Components.OfType<MonoBehaviour>().ToArray())
             {
-                if (!b.Awoken && !b.Destroyed)
+                if (!b.Awoken)
                 {
                     b.Awoken = true;
                     Send(b, "Awake");
@@ -244,7 +244,7 @@ namespace UnityEngine
             {
                 return map.TryGetValue(o, out Object copy) ? copy : o;
             }
-            if (value is UnityEventBase e)
+            if (value is UnityEvent e)
             {
                 return e.CloneFor(map);
             }

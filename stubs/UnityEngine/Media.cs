@@ -80,8 +80,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>Every trigger set, in order.</summary>
-        internal List<string> Triggers = new List<string>();
+        /// <summary>Every trigger set, in order (read by tests).</summary>
+        public readonly List<string> Triggers = new List<string>();
         internal string[] Layers = new string[0];
 
         public float playbackTime => 0f;
@@ -112,8 +112,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>The clip played last (Play or PlayOneShot).</summary>
-        internal AudioClip LastPlayed;
+        /// <summary>The clip played last (Play or PlayOneShot; read by tests).</summary>
+        public AudioClip LastPlayed { get; private set; }
 
         public float volume { get; set; } = 1f;
         public AudioClip clip { get; set; }

@@ -97,7 +97,6 @@ namespace UnityEngine
             return Owner.GetComponentInChildren<T>();
         }
 
-        /// <summary>Calls the named method on every script of this GameObject.</summary>
         public void SendMessage(string methodName)
         {
             foreach (MonoBehaviour b in Owner.Components.OfType<MonoBehaviour>().ToArray())
@@ -186,7 +185,6 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>The first active scene object with this name, or null.</summary>
         public static GameObject Find(string name)
         {
             return Engine.Objects.Find(g => g.name == name && g.activeInHierarchy);
@@ -244,18 +242,15 @@ namespace UnityEngine
 
         public int GetSiblingIndex()
         {
-            return Owner.Parent?.Children.IndexOf(Owner) ?? 0;
+            return Owner.Parent.Children.IndexOf(Owner);
         }
 
         /// <summary>Out-of-range indices are clamped.</summary>
         public void SetSiblingIndex(int index)
         {
-            List<GameObject> siblings = Owner.Parent?.Children;
-            if (siblings != null)
-            {
-                siblings.Remove(Owner);
-                siblings.Insert(Math.Clamp(index, 0, siblings.Count), Owner);
-            }
+            List<GameObject> siblings = Owner.Parent.Children;
+            siblings.Remove(Owner);
+            siblings.Insert(Math.Clamp(index, 0, siblings.Count), Owner);
         }
 
         public void SetAsFirstSibling()

@@ -31,12 +31,12 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button)
         {
-            return button == 0 && _down;
+            return _down;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return button == 0 && _up;
+            return _up;
         }
 
         public static bool GetKey(KeyCode key)
@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public static int Range(int minInclusive, int maxExclusive)
         {
-            return maxExclusive > minInclusive ? Source.Next(minInclusive, maxExclusive) : minInclusive;
+            return Source.Next(minInclusive, maxExclusive);
         }
 
         public static float Range(float minInclusive, float maxInclusive)
@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue)
         {
-            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+            return Values.TryGetValue(key, out object v) ? (string)v : defaultValue;
         }
 
         public static void SetString(string key, string value)
@@ -120,7 +120,7 @@ namespace UnityEngine
 
         public static int GetInt(string key)
         {
-            return Values.TryGetValue(key, out object v) && !(v is string) ? Convert.ToInt32(v) : 0;
+            return Values.TryGetValue(key, out object v) ? Convert.ToInt32(v) : 0;
         }
 
         public static void SetInt(string key, int value)
@@ -174,8 +174,8 @@ namespace UnityEngine
             }
             foreach (string ext in new[] { ".csv", ".txt", ".json" })
             {
-                string file = Path.Combine(Folder ?? "", path + ext);
-                if (typeof(T).IsAssignableFrom(typeof(TextAsset)) && File.Exists(file))
+                string file = Path.Combine(Folder, path + ext);
+                if (File.Exists(file))
                 {
                     return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } as T;
                 }

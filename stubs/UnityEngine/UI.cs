@@ -9,7 +9,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         internal List<UnityAction> Calls = new List<UnityAction>();
 
@@ -23,17 +23,14 @@ namespace UnityEngine.Events
         }
 
         /// <summary>A copy whose listeners on cloned components are re-bound to the clones.</summary>
-        internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
+        internal UnityEvent CloneFor(Dictionary<Object, Object> map)
         {
-            UnityEventBase copy = (UnityEventBase)MemberwiseClone();
+            UnityEvent copy = (UnityEvent)MemberwiseClone();
             copy.Calls = Calls.Select(call => call.Target is Object t && map.TryGetValue(t, out Object clone)
                 ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), clone, call.Method) : call).ToList();
             return copy;
         }
-    }
 
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call)
         {
             Calls.Add(call);
@@ -94,11 +91,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Slider : Selectable

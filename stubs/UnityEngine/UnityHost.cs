@@ -61,13 +61,13 @@ namespace UnityEngine
             Engine.FlushDestroys();
         }
 
-        private static void Send(List<MonoBehaviour> behaviours, string message, params object[] args)
+        private static void Send(List<MonoBehaviour> behaviours, string message)
         {
             foreach (MonoBehaviour b in behaviours)
             {
                 if (Engine.Runs(b) && b.Started)
                 {
-                    Engine.Send(b, message, args);
+                    Engine.Send(b, message);
                 }
             }
         }
@@ -118,7 +118,6 @@ namespace UnityEngine
             Input.Pressed.Clear();
             Input.BeginFrame();
             Time.deltaTime = 0;
-            Random.Source = new System.Random();
         }
 
         public static void Seed(int seed)

@@ -30,7 +30,6 @@ namespace dranevel.UI
         {
         }
 
-        /// <summary>The view whose GameObject has this name, or null.</summary>
         public UIView GetUIView(string name)
         {
             return Views.Find(view => view.name == name);

@@ -35,7 +35,7 @@ namespace dranevel.Utilities
                     continue;
                 }
                 string[] cells = line.Split(',');
-                object row = new T();
+                T row = new T();
                 foreach (FieldInfo field in typeof(T).GetFields())
                 {
                     CSVColumnAttribute column = field.GetCustomAttribute<CSVColumnAttribute>();
@@ -43,22 +43,21 @@ namespace dranevel.Utilities
                     {
                         continue;
                     }
-                    int index = headers.IndexOf(column.Header);
-                    string cell = index >= 0 && index < cells.Length ? cells[index] : string.Empty;
+                    string cell = cells[headers.IndexOf(column.Header)];
                     if (field.FieldType == typeof(int))
                     {
-                        field.SetValue(row, cell.Length == 0 ? 0 : int.Parse(cell, CultureInfo.InvariantCulture));
+                        field.SetValue(row, int.Parse(cell, CultureInfo.InvariantCulture));
                     }
                     else if (field.FieldType == typeof(bool))
                     {
-                        field.SetValue(row, cell.Equals("true", StringComparison.OrdinalIgnoreCase) || cell == "1");
+                        field.SetValue(row, cell.Equals("true", StringComparison.OrdinalIgnoreCase));
                     }
                     else
                     {
                         field.SetValue(row, cell);
                     }
                 }
-                list.Add((T)row);
+                list.Add(row);
             }
             return list;
         }

@@ -5,7 +5,6 @@ public class StoreStreetElement : StoreElement
 {
     private Color32 AlphaFade = new Color32(255, 255, 255, 100);
 
-    // shows the street as owned, or its price, faded when the player can't pay it
     public void Toggle(bool owned, int goldWealth) {
         StoreElementCore.color = Color.white;
         if (owned) {

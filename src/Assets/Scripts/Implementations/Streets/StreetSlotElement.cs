@@ -18,9 +18,6 @@ public class StreetSlotElement : VisualElement
     public ItemSize ItemSlotSize;
     public bool IsActive;
 
-    /// <summary>
-    /// The slot's own Image.
-    /// </summary>
     public Image SlotImage;
 
     /// <summary>
@@ -36,14 +33,6 @@ public class StreetSlotElement : VisualElement
     /// </summary>
     public GameObject SignElement;
 
-    private void Awake()
-    {
-        if (SlotImage == null)
-        {
-            SlotImage = GetComponent<Image>();
-        }
-    }
-
     public void SetActiveSlot(bool active, Item building)
     {
         IsActive = active;
@@ -58,9 +47,6 @@ public class StreetSlotElement : VisualElement
         return layout != null && layout.CheckForUse();
     }
 
-    /// <summary>
-    /// Sizes the slot to its sprite.
-    /// </summary>
     public void Resize()
     {
         GetComponent<RectTransform>().sizeDelta = new Vector2(SlotImage.sprite.rect.width, SlotImage.sprite.rect.height) * GetPlotSize();
@@ -90,19 +76,13 @@ public class StreetSlotElement : VisualElement
     /// </summary>
     public void SetShadowScale()
     {
-        if (ShadowImage != null)
-        {
-            ShadowImage.enabled = true;
-            ShadowImage.rectTransform.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, ShadowImage.rectTransform.sizeDelta.y);
-        }
+        ShadowImage.enabled = true;
+        ShadowImage.rectTransform.sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, ShadowImage.rectTransform.sizeDelta.y);
     }
 
     public void DisableShadow()
     {
-        if (ShadowImage != null)
-        {
-            ShadowImage.enabled = false;
-        }
+        ShadowImage.enabled = false;
     }
 
     public void SetUpBuildingSprites(string itemAssetId)

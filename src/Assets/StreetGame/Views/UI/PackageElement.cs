@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The daily package in the mail stack; its object's name must contain a "P".
 public class PackageElement : MailElement
 {

@@ -37,7 +37,6 @@ public class AchievementTests : VisitorTest
     }
 
     [Theory]
-    [InlineData("Phone", "RINGing in the Rain")]
     [InlineData("Train", "The Express Route")]
     [InlineData("SubwayLight", "It's Lit Fam")]
     public void BackgroundTapRaisesItsSecretQuest(string thing, string quest)

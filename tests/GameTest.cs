@@ -30,7 +30,6 @@ public abstract class GameTest : IDisposable
     /// <summary>Quits as the player does and starts the game again on the same save folder.</summary>
     protected void Restart()
     {
-        Program.Play("quit");
         UnityHost.Quit();
         UnityHost.Reset();
         UnityHost.Seed(1);

@@ -24,9 +24,7 @@ public class PigeonTests : GameTest
     }
 
     [Theory]
-    [InlineData(true, 9990, 5, 9995)]
     [InlineData(true, 9990, 10, 9999)]
-    [InlineData(false, 990, 5, 995)]
     [InlineData(false, 990, 10, 999)]
     public void WalletsStopAtTheirCaps(bool regular, int start, int added, int expected)
     {

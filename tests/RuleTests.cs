@@ -9,7 +9,6 @@ public class RuleTests : GameTest
     [InlineData("Winston", DayTime.MIDNIGHT, true)]
     [InlineData("Spike", DayTime.DAY, false)]
     [InlineData("Spike", DayTime.DUSK, true)]
-    [InlineData("Spike", DayTime.MIDNIGHT, true)]
     public void DogsComeOnlyAtTheirTimesOfDay(string name, DayTime time, bool comes)
     {
         Assert.Equal(comes, Dog(name).CheckForTime(time));

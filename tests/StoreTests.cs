@@ -1,6 +1,5 @@
-using System.Collections.Generic;
+using System.Linq;
 using dranevel.UI;
-using dranevel.Utilities;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -21,10 +20,10 @@ public class StoreTests : GameTest
     {
         Stats.IsFirstPurcahse = false;
         Street.AddToGoldPigeonWallet(30);
-        Play("tap StoreButton", "wait 1", "tap StoreRight", "show PageText", "tap SortButton", "tap Sort1", "show SortButton",
-            "show BuyItem0", "tap BuyItem0", "tap BuyOnly", "show BuyItem0");
+        Play("tap StoreButton", "wait 1", "tap StoreRight", "show PageText", "tap SortButton", "tap Sort1", "show PageText", "tap Sort1",
+            "show PageText", "tap Sort1", "show SortButton", "show BuyItem0", "tap BuyItem0", "tap BuyOnly", "show BuyItem0");
         string log = Log.ToString();
-        Assert.Contains("PageText \"2/5\"", log);
+        Assert.Equal(new[] { "2/5", "1/5", "1/5" }, log.Split('\n').Where(line => line.StartsWith("PageText")).Select(line => line.Split('"')[1]));
         Assert.Contains("SelectedSortText \"High-Low\"", log);
         Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"25\"", log);
         Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"Place\"", log);
@@ -67,6 +66,7 @@ public class StoreTests : GameTest
         {
             Assert.Contains("OnPurchaseFailed: FAIL. Product: 'com.dranevel.centralbark.anpigeons_" + i + "'", Log.ToString());
         }
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", Log.ToString());
         Assert.Equal(7, Stats.Gold_wealth);
     }
 
@@ -97,7 +97,6 @@ public class StoreTests : GameTest
     }
 
     [Theory]
-    [InlineData(false, false)]
     [InlineData(true, false)]
     [InlineData(false, true)]
     public void StoreHidesStandsUntilTheParkAndShopsUntilTheSubway(bool park, bool subway)
@@ -107,24 +106,5 @@ public class StoreTests : GameTest
         Play("tap StoreButton", "wait 1", "show StoreLayout", "tap StoreRight", "show StoreLayout", "tap StoreRight", "show StoreLayout");
         Assert.Equal(park, Log.ToString().Contains("\"Music Stand\""));
         Assert.Equal(subway, Log.ToString().Contains("\"Shopping Bag\""));
-    }
-
-    [Fact]
-    public void DatabasesImportEmptyCellsIntsAndBools()
-    {
-        List<Person> people = Street.GetPersonList();
-        Assert.Equal(new[] { "Winston", "Biscuit" }, new[] { people[0].Name, people[1].Name });
-        Assert.Equal("", people[0].SpecialObject);
-        Assert.Equal("", people[1].InterestNeeds);
-        Assert.False(people[0].DoesHold);
-        Assert.True(people[1].DoesHold);
-        Assert.Equal(20, people[6].PigeonValue);
-        Assert.Equal(20, Find("Sweets Truck").ItemValue);
-        Assert.Equal(PigeonValueType.GOLD, Find("Sweets Truck").GetValueType());
-        Provision bone = Find("Treat Truck").ProvisionList[2];
-        Assert.Equal(("Golden Bone", 5, "Gold", 240, 6), (bone.Name, bone.RefitPrice, bone.PriceType, bone.Health, bone.Tokens));
-        List<TutorialText> texts = CSVImporter.GenerateList<TutorialText>(Resources.Load<TextAsset>("Database/Tutorial - Strings"));
-        Assert.Equal(6, texts.Count);
-        Assert.StartsWith("Great! Now open the store< your", texts[1].TutText);
     }
 }

@@ -150,7 +150,7 @@ public class StoreView : dranevel.UI.UIView
                         _activeItemList.Add(i);
                     }
                 }
-            } else {
+            } else if (_sortedItemList[i].Type != ItemType.BUILDING || _sortedItemList[i].IsActive == false) {
                 _activeItemList.Add(i);
             }
         }
@@ -176,7 +176,7 @@ public class StoreView : dranevel.UI.UIView
                         _activeItemList.Add(i);
                     }
                 }
-            } else {
+            } else if (_sortedItemList[i].Type != ItemType.BUILDING || _sortedItemList[i].IsActive == false) {
                 _activeItemList.Add(i);
             }
         }

@@ -31,7 +31,8 @@ public static class Program
         UnityHost.Quit();
     }
 
-    /// <summary>Sets the game's folders, registers its scenes and loads "Loading", which loads the street.</summary>
+    /// <summary>Sets the game's folders, registers its scenes and loads "Loading", which shows for a second while it
+    /// loads the street.</summary>
     public static void Start(string data)
     {
         UnityHost.SetResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"));
@@ -39,7 +40,7 @@ public static class Program
         UnityHost.RegisterScene("Loading", StreetScene.BuildLoading);
         UnityHost.RegisterScene("Street_Expanded", () => new StreetScene().Build());
         SceneManager.LoadScene("Loading");
-        Step(SettleFrames);
+        Step(FramesPerSecond + SettleFrames);
     }
 
     /// <summary>Plays one command, then lets a few frames pass; false on quit.</summary>

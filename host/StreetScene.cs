@@ -96,6 +96,8 @@ public partial class StreetScene
         nav.Views = new List<UIView> { background, _street, pigeons, _hud, _store, _collection, _person, _mail, _refit,
             settings, _achievements, settings.VolControl, camera };
         FillTree(Root);
+        // A screen-space canvas: centred on the screen, so that world positions are screen positions.
+        Root.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
     }
 
     private void BuildManagers(List<Item> items, List<Provision> provisions)
@@ -264,6 +266,8 @@ public partial class StreetScene
         Layout spots = layout.AddComponent<Layout>();
         spots.AnimationType = AnimType.HOLD;
         spots.BuildingPositions = Enumerable.Range(0, 3).Select(k => Obj("Spot" + k, layout.transform).transform).ToList();
+        // Spots 100 apart, so that visitors at one attraction stand apart.
+        spots.BuildingPositions.ForEach(spot => spot.localPosition = new Vector3(100 * spots.BuildingPositions.IndexOf(spot) - 100, 0, 0));
         spots.BuildingPositionsLayers = new List<int> { 0, 1, 0 };
         Register("Prefabs/Layouts/GenericLayout", layout);
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using BitMiracle.LibJpeg;
 using dranevel.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,13 @@ public class CameraTests : VisitorTest
         Assert.Contains("\"PersonID\":0", File.ReadAllText(Path.Combine(Data, "PicFile.json")));
         Assert.True(Street.GetPersonList()[0].PhotoNotification);
         Assert.Equal("Open views: BackgroundView, StreetView, PigeonStreetView, UIView", OpenViews());
+        Street.UpdateScene(10);
+        Play("tap CameraButton", "tap _Beagle", "tap Shutter");
+        byte[][] photos = PictureManager.Instance.PictureList.Select(photo => photo.PersonPicture).ToArray();
+        Rect frame = Street.CameraFrame.GetComponent<RectTransform>().rect;
+        Assert.All(photos.Select(photo => new JpegImage(new MemoryStream(photo))),
+            jpeg => Assert.Equal(((int)frame.width, (int)frame.height), (jpeg.Width, jpeg.Height)));
+        Assert.NotEqual(photos[0], photos[1]);
     }
 
     [Fact]

@@ -16,9 +16,9 @@ public class PigeonTests : GameTest
         Street.AddPigeons(12, 3, true);
         Street.AddPigeons(12, 3, true);
         Street.AddPigeons(2, 7, false);
-        Play("tap Pigeon(Clone)");
+        Play("tap Pigeon(Clone)", "tap GoldPigeon(Clone)");
         Assert.StartsWith("Pigeon_Scared", AudioManager.Instance.GetComponent<AudioSource>().LastPlayed.name);
-        Play("tap GoldPigeon(Clone)", "show StreetView");
+        Play("show StreetView");
         Assert.Equal((12, 2), (Stats.Regular_Wealth, Stats.Gold_wealth));
         Assert.Contains("PIGEON <Pigeon> [button]", Log.ToString());
     }

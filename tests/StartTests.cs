@@ -1,11 +1,16 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests : GameTest
 {
     [Fact]
-    public void NewGameOpensTheStreetWithItsBuildingsAndTheTutorial()
+    public void NewGameShowsTheLoadingScreenThenOpensTheStreetWithItsBuildingsAndTheTutorial()
     {
-        Play("show");
+        SceneManager.LoadScene("Loading");
+        Play("wait 0.5");
+        Assert.NotEmpty(GameObject.Find("SplashPigeon").GetComponent<Animator>().Triggers);
+        Play("wait 1", "show");
         Assert.Contains("Open views: BackgroundView, StreetView, PigeonStreetView, UIView, Tutorial", Log.ToString());
         Item[] placed = Street.ItemManager.ActiveItemArray;
         Assert.Equal(new[] { "Treat Truck", "The Stand", "Subway Stand" }, new[] { placed[0].ItemName, placed[8].ItemName, placed[16].ItemName });

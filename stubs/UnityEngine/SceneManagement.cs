@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes registered by the host, loaded at once.
 namespace UnityEngine
 {
-    /// <summary>Holds at 0.9 until allowSceneActivation is set, which loads the scene right away.</summary>
+    /// <summary>Progress rises to 0.9 over a second of frames and holds there until allowSceneActivation is set,
+    /// which loads the scene right away.</summary>
     public class AsyncOperation
     {
         private readonly int _scene;
+        private readonly float _start = Engine.Clock;
 
         internal AsyncOperation(int scene)
         {
@@ -12,7 +14,7 @@ namespace UnityEngine
         }
 
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0.9f;
+        public float progress => isDone ? 1f : System.Math.Min(0.9f, 0.9f * (Engine.Clock - _start));
 
         public bool allowSceneActivation
         {

@@ -55,6 +55,7 @@ public class CameraTests : VisitorTest
         CollectionViewElement winston = GameObject.Find("Person0").GetComponent<CollectionViewElement>();
         Assert.Equal(("Winston", true), (winston.PersonName.text, winston.PersonPicture.enabled));
         Assert.Equal("?", GameObject.Find("Person1").GetComponent<CollectionViewElement>().PersonName.text);
+        Assert.Equal("1/7", ((CollectionView)UIViewController.Instance.GetUIView("CollectionView")).PageText.text);
         Play("tap Person0");
         Assert.Equal("Visits: 1", ((PersonInfoView)UIViewController.Instance.GetUIView("PersonInfoView")).VistCountText.text);
         Assert.Equal(new[] { true, false }, new[] { "Photo0", "Photo1" }.Select(photo => GameObject.Find(photo).GetComponent<Image>().enabled));

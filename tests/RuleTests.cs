@@ -29,12 +29,12 @@ public class RuleTests : GameTest
     public void AUsedUpConsumableFreesItsSlot()
     {
         SkipTutorial();
-        Play("key V", "key V", "tap StoreButton", "wait 1", "tap StoreRight", "tap BuyItem0", "tap Slot5");
-        Item mug = Street.ItemManager.GetItemByName("NY Mug");
-        Assert.Same(mug, Street.ItemManager.ActiveItemArray[5]);
+        Play("key V", "key V", "tap StoreButton", "wait 1", "tap BuyItem0", "tap Slot5");
+        Item bagel = Street.ItemManager.GetItemByName("Bagel");
+        Assert.Same(bagel, Street.ItemManager.ActiveItemArray[5]);
         Play("key Alpha0");
         Assert.Null(Street.ItemManager.ActiveItemArray[5]);
-        Assert.False(mug.IsActive);
+        Assert.False(bagel.IsActive);
         Assert.Equal("ItemArt_PlotSmall", ((StreetSlotElement)Street.Elements[5]).SlotImage.sprite.name);
         Assert.Empty(Street.StreetAttractionsList);
     }

@@ -23,7 +23,7 @@ public class StoreTests : GameTest
         Play("tap StoreButton", "wait 1", "tap StoreRight", "show PageText", "tap SortButton", "tap Sort1", "show PageText", "tap Sort1",
             "show PageText", "tap Sort1", "show SortButton", "show BuyItem0", "tap BuyItem0", "tap BuyOnly", "show BuyItem0");
         string log = Log.ToString();
-        Assert.Equal(new[] { "2/5", "1/5", "1/5" }, log.Split('\n').Where(line => line.StartsWith("PageText")).Select(line => line.Split('"')[1]));
+        Assert.Equal(new[] { "2/21", "1/21", "1/21" }, log.Split('\n').Where(line => line.StartsWith("PageText")).Select(line => line.Split('"')[1]));
         Assert.Contains("SelectedSortText \"High-Low\"", log);
         Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"25\"", log);
         Assert.Contains("ItemName \"Statue of Liberty\"\n  PriceText \"Place\"", log);
@@ -87,10 +87,10 @@ public class StoreTests : GameTest
     {
         Street.AddToPigeonWallet(30);
         Street.AddToGoldPigeonWallet(4);
-        Play("tap StoreButton", "wait 1", "tap BuyItem0", "tap BuyItem1", "tap StoreBack", "wait 1",
+        Play("tap StoreButton", "wait 1", "tap BuyItem1", "tap StoreRight", "tap BuyItem0", "tap StoreBack", "wait 1",
             "tap Sign0", "tap Provision1", "tap Provision2");
         Assert.False(Find("Balloon").IsOwned);
-        Assert.False(Find("Cat Toy").IsOwned);
+        Assert.False(Find("Beanbag").IsOwned);
         Assert.False(Store.ConfirmationPanel.activeSelf);
         Assert.Equal("Empty", Street.ItemManager.ActiveItemArray[0].ActiveProvision.Name);
         Assert.Equal(new[] { 30, 4 }, new[] { Stats.Regular_Wealth, Stats.Gold_wealth });
@@ -103,7 +103,11 @@ public class StoreTests : GameTest
     {
         Stats.ParkAccess = park;
         Stats.SubwayAccess = subway;
-        Play("tap StoreButton", "wait 1", "show StoreLayout", "tap StoreRight", "show StoreLayout", "tap StoreRight", "show StoreLayout");
+        Play("tap StoreButton", "wait 1");
+        for (int page = 0; page < 20; page++)
+        {
+            Play("show StoreLayout", "tap StoreRight");
+        }
         Assert.Equal(park, Log.ToString().Contains("\"Music Stand\""));
         Assert.Equal(subway, Log.ToString().Contains("\"Shopping Bag\""));
     }

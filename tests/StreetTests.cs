@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,15 +17,20 @@ public class StreetTests : GameTest
     {
         Street.AddToPigeonWallet(80);
         Item[] placed = Street.ItemManager.ActiveItemArray;
-        Play("tap StoreButton", "wait 1", "tap StoreRight", "tap StoreRight", "tap BuyItem3", "tap Slot2", "wait 1");
+        string[] back5 = Enumerable.Repeat("tap StoreLeft", 5).ToArray();
+        Play("tap StoreButton", "wait 1");
+        Play(back5);
+        Play("tap BuyItem2", "tap Slot2", "wait 1");
         Assert.Equal("Tennis Ball", placed[2].ItemName);
         Assert.Equal(("Tennis Ball", "ItemArt_TennisBall"), (Street.Elements[2].name, SlotArt(2)));
-        Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap BuyItem1", "tap BuyAndPlace", "tap Slot1", "tap ReplaceYes", "wait 1");
+        Play("tap StoreButton", "wait 1");
+        Play(back5);
+        Play("tap BuyItem2", "tap BuyAndPlace", "tap Slot1", "tap ReplaceYes", "wait 1");
         Assert.Equal("Park Bench", placed[1].ItemName);
         Assert.Equal("ItemArt_Bench", SlotArt(1));
         Assert.Null(placed[2]);
         Assert.Equal(0, Stats.Regular_Wealth);
-        Play("tap StoreButton", "wait 1", "show BuyItem1", "tap BuyItem1");
+        Play("tap StoreButton", "wait 1", "show BuyItem2", "tap BuyItem2");
         Assert.Contains("ItemName \"Park Bench\"\n  PriceText \"Return\"", Log.ToString());
         Assert.Null(placed[1]);
         Assert.Equal("ItemArt_PlotLarge", SlotArt(1));
@@ -61,5 +67,15 @@ public class StreetTests : GameTest
         Assert.Equal((0, true, 0f), (Stats.Gold_wealth, Stats.SubwayAccess, subway.localPosition.y));
         Play("drag 700 2000 700 600");
         Assert.True(subway.localPosition.y < 0f);
+        Street.AddToPigeonWallet(155);
+        Street.AddToGoldPigeonWallet(15);
+        Item[] placed = Street.ItemManager.ActiveItemArray;
+        Play("tap StoreButton", "wait 1", "tap SortButton", "tap Sort3", "tap StoreRight", "tap BuyItem3", "wait 1", "tap StoreButton", "wait 1",
+            "tap SortButton", "tap Sort1", "tap BuyItem2", "tap BuyAndPlace", "tap Sign8", "tap Provision0", "tap RefitBack", "tap Sign16",
+            "tap Provision0", "tap RefitBack");
+        Assert.Equal(("Hot Dog Stand", "Hot Dogs", "Record Shop", "Vinyl Records"),
+            (placed[8].ItemName, placed[8].ActiveProvision.Name, placed[16].ItemName, placed[16].ActiveProvision.Name));
+        Assert.False(Street.ItemManager.GetItemByName("The Stand").IsActive);
+        Assert.Equal((0, 0), (Stats.Regular_Wealth, Stats.Gold_wealth));
     }
 }

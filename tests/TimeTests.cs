@@ -13,7 +13,7 @@ public class TimeTests : GameTest
         Assert.Equal(240, Stats.TurnCount);
         Assert.NotEmpty(Street.VisitLogList);
         Assert.All(Street.VisitLogList, v => Assert.Equal(("Treat Truck", "_Cookie"), (v.ObjName, v.ObjAssetName)));
-        Assert.Subset(new[] { "Winston", "Biscuit" }.ToHashSet(), Street.VisitLogList.Select(v => v.PersonName).ToHashSet());
+        Assert.Subset(new[] { "Winston", "Biscuit", "Postie", "Cabbie", "Rex" }.ToHashSet(), Street.VisitLogList.Select(v => v.PersonName).ToHashSet());
         Assert.All(Street.VisitLogList, v => Assert.True(Street.GetPersonList().First(p => p.Name == v.PersonName).GetVisitCount() > 0));
         Assert.True(Street.PigeonsActive());
     }

@@ -46,8 +46,9 @@ public class CameraTests : VisitorTest
         Assert.Contains("\"PersonID\":0", File.ReadAllText(Path.Combine(Data, "PicFile.json")));
         Assert.True(Street.GetPersonList()[0].PhotoNotification);
         Assert.Equal("Open views: BackgroundView, StreetView, PigeonStreetView, UIView", OpenViews());
-        Street.UpdateScene(10);
-        Play("tap CameraButton", "tap _Beagle", "tap Shutter");
+        Street.UpdateScene(20);
+        string other = Street.GetPersonList().Skip(1).First(dog => GameObject.Find(dog.AssetName)).AssetName;
+        Play("tap CameraButton", "tap " + other, "tap Shutter");
         byte[][] photos = PictureManager.Instance.PictureList.Select(photo => photo.PersonPicture).ToArray();
         Rect frame = Street.CameraFrame.GetComponent<RectTransform>().rect;
         Assert.All(photos.Select(photo => new JpegImage(new MemoryStream(photo))),

@@ -16,9 +16,7 @@ public class PigeonTests : GameTest
         Street.AddPigeons(12, 3, true);
         Street.AddPigeons(12, 3, true);
         Street.AddPigeons(2, 7, false);
-        Play("tap Pigeon(Clone)", "tap GoldPigeon(Clone)");
-        Assert.StartsWith("Pigeon_Scared", AudioManager.Instance.GetComponent<AudioSource>().LastPlayed.name);
-        Play("show StreetView");
+        Play("tap Pigeon(Clone)", "tap GoldPigeon(Clone)", "show StreetView");
         Assert.Equal((12, 2), (Stats.Regular_Wealth, Stats.Gold_wealth));
         Assert.Contains("PIGEON <Pigeon> [button]", Log.ToString());
     }

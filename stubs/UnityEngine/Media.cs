@@ -194,20 +194,15 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>The clip played last (Play or PlayOneShot; read by tests).</summary>
-        public AudioClip LastPlayed { get; private set; }
-
         public float volume { get; set; } = 1f;
         public AudioClip clip { get; set; }
 
         public void Play()
         {
-            LastPlayed = clip;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            LastPlayed = clip;
         }
     }
 

@@ -31,7 +31,10 @@ public static class Program
         UnityHost.Quit();
     }
 
-    /// <summary>Sets the game's folders, registers its scenes and loads "Loading", which loads the street.</summary>
+    /// <summary>
+    /// Sets the game's folders, registers its scenes and loads "Loading", which loads the street; a second passes, so
+    /// that the HUD has slid in.
+    /// </summary>
     public static void Start(string data)
     {
         UnityHost.SetResourcesFolder(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"));
@@ -39,7 +42,7 @@ public static class Program
         UnityHost.RegisterScene("Loading", StreetScene.BuildLoading);
         UnityHost.RegisterScene("Street_Expanded", () => new StreetScene().Build());
         SceneManager.LoadScene("Loading");
-        Step(SettleFrames);
+        Step(FramesPerSecond);
     }
 
     /// <summary>Plays one command, then lets a few frames pass; false on quit.</summary>
@@ -53,6 +56,9 @@ public static class Program
                 break;
             case "tap":
                 Tap(rest);
+                break;
+            case "slide":
+                Slide(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                 break;
             case "key":
                 UnityHost.PressKey(Enum.Parse<KeyCode>(rest, true));
@@ -90,34 +96,62 @@ public static class Program
         }
     }
 
-    /// <summary>
-    /// A finger on the object (a visible one first, among objects of the same name): pressed for a frame, then
-    /// released as its Button is clicked.
-    /// </summary>
+    /// <summary>A finger on the button: pressed for a frame, then released as the Button is clicked.</summary>
     private static void Tap(string name)
     {
-        List<Transform> named = Active(StreetScene.Root).Where(t => t.name == name).ToList();
-        Button button = named.Select(t => t.GetComponent<Button>()).Where(b => b != null && b.interactable)
-            .OrderBy(b => b.GetComponent<Image>() != null && b.GetComponent<Image>().color.a == 0).FirstOrDefault();
-        if (button == null)
+        if (Reach(name) is Button button)
         {
-            Console.WriteLine(named.Count == 0 ? "No active object named " + name : "Can't tap " + name);
-            return;
+            UnityHost.SetMouse(button.transform.position, true);
+            Step(1);
+            UnityHost.SetMouse(button.transform.position, false);
+            button.onClick.Invoke();
+            Step(1);
         }
-        UnityHost.SetMouse(button.transform.position, true);
-        Step(1);
-        UnityHost.SetMouse(button.transform.position, false);
-        button.onClick.Invoke();
-        Step(1);
+    }
+
+    /// <summary>A finger on the slider, moving it to the value (kept in a slider's range, 0..1), then lifted.</summary>
+    private static void Slide(string name, float value)
+    {
+        if (Reach(name) is Slider slider)
+        {
+            UnityHost.SetMouse(slider.transform.position, true);
+            slider.value = Math.Clamp(value, 0f, 1f);
+            Step(1);
+            UnityHost.SetMouse(slider.transform.position, false);
+            Step(1);
+        }
     }
 
     /// <summary>
-    /// The mouse held and moved over a few frames; the street under it gets the drags its EventTrigger would send
-    /// when no menu covers it (the subway's when it is the street in view).
+    /// What a finger can press among the objects of that name: an interactable control on the screen, a visible one
+    /// first, then the front-most (drawn last); says so when there is none.
+    /// </summary>
+    private static Selectable Reach(string name)
+    {
+        List<Transform> named = Active(StreetScene.Root).Where(t => t.name == name).ToList();
+        List<Selectable> pressable = named.Where(t => OnScreen(t.position)).Select(t => t.GetComponent<Selectable>())
+            .Where(s => s != null && s.interactable).ToList();
+        Selectable front = pressable.LastOrDefault(s => s.GetComponent<Image>()?.color.a != 0) ?? pressable.LastOrDefault();
+        if (front == null)
+        {
+            Console.WriteLine(named.Count == 0 ? "No active object named " + name : "Can't tap " + name);
+        }
+        return front;
+    }
+
+    private static bool OnScreen(Vector3 p)
+    {
+        return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+    }
+
+    /// <summary>
+    /// The mouse held and moved 8 pixels a frame, as a finger moves (the street re-bases its drag on the first move,
+    /// losing that move); the street under it gets the drags its EventTrigger would send when no menu covers it (the
+    /// subway's when it is the street in view).
     /// </summary>
     private static void Drag(Vector3 from, Vector3 to)
     {
-        const int moves = 3;
+        int moves = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, to) / 8f));
         UnityHost.SetMouse(from, true);
         Step(1);
         for (int i = 1; i <= moves; i++)
@@ -142,7 +176,10 @@ public static class Program
         Step(1);
     }
 
-    /// <summary>No name: the open views. A name: that object's active subtree with texts, sprites and buttons.</summary>
+    /// <summary>
+    /// No name: the open views. A name: the front-most such object's active subtree with texts, sprites, buttons and
+    /// sliders, marking what is off the screen.
+    /// </summary>
     private static void Show(string name)
     {
         if (name == "")
@@ -151,7 +188,7 @@ public static class Program
                 Active(StreetScene.Root).Where(t => t.GetComponent<UIView>() != null).Select(t => t.name)));
             return;
         }
-        Transform found = Active(StreetScene.Root).FirstOrDefault(t => t.name == name);
+        Transform found = Active(StreetScene.Root).LastOrDefault(t => t.name == name);
         if (found == null)
         {
             Console.WriteLine("No active object named " + name);
@@ -166,6 +203,7 @@ public static class Program
         Text text = t.GetComponent<Text>();
         Image image = t.GetComponent<Image>();
         Button button = t.GetComponent<Button>();
+        Slider slider = t.GetComponent<Slider>();
         if (text != null)
         {
             line += " \"" + text.text + "\"";
@@ -177,6 +215,14 @@ public static class Program
         if (button != null)
         {
             line += button.interactable ? " [button]" : " [button, off]";
+        }
+        if (slider != null)
+        {
+            line += " [slider " + slider.value.ToString(CultureInfo.InvariantCulture) + "]";
+        }
+        if (!OnScreen(t.position))
+        {
+            line += " (off screen)";
         }
         Console.WriteLine(line);
         for (int i = 0; i < t.childCount; i++)

@@ -11,6 +11,7 @@ public partial class StreetScene
 {
     private static readonly Texture2D _blank = new Texture2D(64, 64);
 
+    /// <summary>A new object at its parent's origin.</summary>
     private static GameObject Obj(string name, Transform parent, bool active = true)
     {
         GameObject go = new GameObject(name);
@@ -18,6 +19,7 @@ public partial class StreetScene
         if (parent != null)
         {
             go.transform.SetParent(parent);
+            go.transform.localPosition = Vector3.zero;
         }
         return go;
     }
@@ -68,6 +70,7 @@ public partial class StreetScene
         return component;
     }
 
+    /// <summary>Makes the object an asset; only a path that a script loads is given, the others are null.</summary>
     private static GameObject Register(string path, GameObject prefab)
     {
         FillTree(prefab.transform);

@@ -63,6 +63,7 @@ public partial class StreetScene
 
         OverridenAppNav nav = new GameObject("ViewController").AddComponent<OverridenAppNav>();
         Root = nav.transform;
+        Root.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         BuildManagers(items, provisions);
         new GameObject("Main Camera").AddComponent<Camera>();
         BuildPrefabs();
@@ -76,7 +77,7 @@ public partial class StreetScene
         pigeons.pigeonPrefabDiamond = PigeonPrefab("DiamondPigeon");
         GameObject popup = Obj("PigeonPopup", null, false);
         popup.AddComponent<UITextPopup>().textObj = popup.AddComponent<Text>();
-        pigeons.UIPopup = Register("Prefabs/UIFX/PigeonPopup", popup);
+        pigeons.UIPopup = Register(null, popup);
         BuildHud();
         BuildStore();
         BuildCollection();
@@ -96,6 +97,9 @@ public partial class StreetScene
         nav.Views = new List<UIView> { background, _street, pigeons, _hud, _store, _collection, _person, _mail, _refit,
             settings, _achievements, settings.VolControl, camera };
         FillTree(Root);
+        new[] { _hud.CollectionNotificationBubble, _hud.SettingsNotificationBubble, _hud.DailyQuestNotificationBubble,
+            _hud.LifetimeQuestNotificationBubble, _achievements.DailyQuestNotificationBubble,
+            _achievements.LifetimeQuestNotificationBubble }.ToList().ForEach(bubble => bubble.enabled = false);
     }
 
     private void BuildManagers(List<Item> items, List<Provision> provisions)
@@ -126,10 +130,12 @@ public partial class StreetScene
         audio.Songs = Clips(typeof(DayTime));
     }
 
-    /// <summary>StreetView: the street manager and the day clock over Street0 (main), Street1 (park), Street2 (subway).</summary>
+    /// <summary>StreetView: the street manager and the day clock over Street0 (main), Street1 (park), Street2 (subway), from
+    /// the screen's bottom left corner.</summary>
     private void BuildStreetView(UIView background)
     {
         _street = Obj("StreetView", Root).AddComponent<StreetManagerView>();
+        _street.transform.position = Vector3.zero;
         TimeManager time = _street.gameObject.AddComponent<TimeManager>();
         _street.TimeManagerScript = time;
         StreetSegmentElement[] segments = Enumerable.Range(0, 3).Select(BuildSegment).ToArray();
@@ -143,8 +149,8 @@ public partial class StreetScene
         _street.UnderStreetTransition01 = Band("UnderStreetTransition01", _street.transform, 200);
         _street.PhotoCountNotification = Obj("PhotoCountNotification", _street.transform, false).AddComponent<UIFadeAwayFX>();
         _street.ObjImages = new List<Image> { segments[0].GetComponent<Image>(), segments[1].GetComponent<Image>() };
-        _street._largePlotObj = Register("Prefabs/UIFX/LargePlot", ImagePrefab("LargePlot", _assets.GetItemSprite("_PlotLarge")));
-        _street._smallPlotObj = Register("Prefabs/UIFX/SmallPlot", ImagePrefab("SmallPlot", _assets.GetItemSprite("_PlotSmall")));
+        _street._largePlotObj = Register(null, ImagePrefab("LargePlot", _assets.GetItemSprite("_PlotLarge")));
+        _street._smallPlotObj = Register(null, ImagePrefab("SmallPlot", _assets.GetItemSprite("_PlotSmall")));
         GameObject cameraPlot = ImagePrefab("CameraPlot", _assets.GetItemSprite("_PlotSmall"));
         cameraPlot.AddComponent<Button>();
         UICameraSlotPulseFX pulse = cameraPlot.AddComponent<UICameraSlotPulseFX>();
@@ -160,20 +166,23 @@ public partial class StreetScene
         time.SkyBox = time.SkyBoxObj.gameObject;
         time.SunImage = Img("Sun", background.transform);
         time.TruckObj = _slots[0];
-        time.Cloud0 = Register("Prefabs/UIFX/Cloud0", ImagePrefab("Cloud0", null));
-        time.Cloud1 = Register("Prefabs/UIFX/Cloud1", ImagePrefab("Cloud1", null));
+        time.Cloud0 = Register(null, ImagePrefab("Cloud0", null));
+        time.Cloud1 = Register(null, ImagePrefab("Cloud1", null));
         BuildBackgroundFX(segments);
     }
 
-    /// <summary>Street s: its 8 slots (the building's shown, the others hidden while empty; 3 pigeon nodes each),
-    /// the building's sign, a cancel backing and the FX holder.</summary>
+    /// <summary>Street s, centred on the screen (the manager moves the upper two aside): its 8 slots (the building's
+    /// shown, the others hidden while empty; 3 pigeon nodes each), the building's sign above it, a cancel backing and
+    /// the FX holder.</summary>
     private StreetSegmentElement BuildSegment(int s)
     {
         StreetSegmentElement segment = Obj("Street" + s, _street.transform).AddComponent<StreetSegmentElement>();
         Transform t = segment.transform;
+        t.localPosition = new Vector3(Screen.width / 2f, 0, 0);
         segment.gameObject.AddComponent<Image>();
         segment.PageCancelButton = Btn("PageCancel" + s, t, _street.CancelMenus, false).gameObject;
         segment.FXObjects.Add(Obj("Street" + s + "FX", t));
+        segment.FXObjects[0].transform.localPosition = new Vector3(0, 1200, 0);
         for (int j = 0; j < 8; j++)
         {
             int i = 8 * s + j;
@@ -203,6 +212,7 @@ public partial class StreetScene
             else
             {
                 slot.SignElement = Btn("Sign" + i, t, () => _street.HandleSignInteraction(i)).gameObject;
+                slot.SignElement.transform.localPosition = go.transform.localPosition + new Vector3(0, 400, 0);
             }
             for (int n = 0; n < 3; n++)
             {
@@ -240,7 +250,7 @@ public partial class StreetScene
         Tappable<BG_TruckLightFX>("TruckLights", main, fx => fx.HandleClick).SlotObj = _slots[0].gameObject;
         Tappable<BG_FlowerFX>("Flower", main, fx => fx.HandleMouseClick);
         Tappable<BG_MouseFX>("Mouse", main, fx => fx.HandleClick).MouseSpriteList = Arts(new[] { "Mouse0", "Mouse1" }).ToList();
-        Tappable<BG_PondFX>("Pond", park, fx => fx.HandleClick).DuckSpriteList = Arts(Enumerable.Range(0, 4).Select(k => "Duck" + k)).ToList();
+        Tappable<BG_PondFX>("Pond", park, fx => fx.HandleClick).DuckSpriteList = Arts(Enumerable.Range(0, 5).Select(k => "Duck" + k)).ToList();
         BG_TrainFX train = Tappable<BG_TrainFX>("Train", subway, fx => fx.HandleClick);
         train._isAndroid = true;
         train.TrainList = new List<Image> { Img("Train0", train.transform), Img("Train1", train.transform) };
@@ -282,20 +292,31 @@ public partial class StreetScene
         pigeon.AddComponent<Button>();
         pigeon.AddComponent<ParticleSystem>();
         pigeon.AddComponent<PigeonAnimationController>().AnimatorControl = pigeon.AddComponent<Animator>();
-        return Register("Prefabs/Pigeons/" + name, pigeon);
+        return Register(null, pigeon);
     }
 
-    /// <summary>A letter or package prefab of the mail stack or the sticker book; the envelope is its Button.</summary>
+    /// <summary>A letter or package prefab of the mail stack or the sticker book; the envelope is its Button, and a
+    /// letter's texts and head are on the letter inside.</summary>
     private static T LetterPrefab<T>(string name, Func<T, UnityAction> onClick) where T : MailElement
     {
         GameObject letter = Obj(name, null, false);
         letter.AddComponent<Image>();
         T element = letter.AddComponent<T>();
         letter.AddComponent<Button>().onClick.AddListener(onClick(element));
-        return Register("Prefabs/UIElements/" + name, letter).GetComponent<T>();
+        if (element is LetterElement paper)
+        {
+            paper.LetterObj = Img("LetterObj", letter.transform);
+            paper.LetterHeader = Obj("LetterHeader", paper.LetterObj.transform).AddComponent<Text>();
+            paper.LetterText = Obj("LetterText", paper.LetterObj.transform).AddComponent<Text>();
+            paper.LetterHeadImage = Img("LetterHeadImage", paper.LetterObj.transform);
+        }
+        return Register(null, letter).GetComponent<T>();
     }
 
-    /// <summary>The HUD (view "UIView"): the menu buttons, the wallets, the drop tab and the cancel button.</summary>
+    /// <summary>
+    /// The HUD (view "UIView"): the menu buttons, the wallets, the drop tab and the cancel button; as on a phone, the buttons
+    /// that UIPanelView slides away (y from the screen's centre times 1.25 or more) sit near the bottom and top edges.
+    /// </summary>
     private void BuildHud()
     {
         _hud = Obj("UIView", Root).AddComponent<UIPanelView>();
@@ -315,6 +336,13 @@ public partial class StreetScene
         _hud.UITab = Btn("UITab", t, _hud.ToggleUIDropButton).GetComponent<Image>();
         _hud.TestCancelButton = Btn("CancelButton", t, _street.CancelMenus).gameObject;
         Btn("CheatButton", t, _street.ToggleCheatMenu);
+        GameObject[] bottom = { _hud.CameraObj, _hud.CollectionObj, _hud.StoreObj, journal.gameObject };
+        GameObject[] top = { _hud.PigeonsObj, _hud.GoldPigeonsObj, _hud.TestCancelButton, _hud.SettingButtonObj };
+        for (int k = 0; k < 4; k++)
+        {
+            bottom[k].transform.localPosition = new Vector3(300 * k - 450, -1100, 0);
+            top[k].transform.localPosition = new Vector3(300 * k - 450, 1100, 0);
+        }
     }
 
     /// <summary>The store: 4 items a page, then the streets page, the pigeon exchange page and the gold store.</summary>
@@ -466,7 +494,7 @@ public partial class StreetScene
         AchievementElement achievement = element.AddComponent<AchievementElement>();
         achievement.ClaimButton = Btn("Claim", element.transform, achievement.ClaimAchievement);
         achievement.ClaimButton.interactable = false;
-        _achievements.AchievementPrefab = Register("Prefabs/UIElements/AchievementElement", element).GetComponent<AchievementElement>();
+        _achievements.AchievementPrefab = Register(null, element).GetComponent<AchievementElement>();
 
         BadgedEarnedPanelAlert badge = Obj("Badge", Root).AddComponent<BadgedEarnedPanelAlert>();
         badge.AchievementsView = _achievements;

@@ -24,10 +24,7 @@ public class AchievementTests : VisitorTest
         SkipTutorial();
         Play("tap SettingsButton", "tap SettingsToggle");
         Assert.EndsWith("SettingsView, VolumeControlView", OpenViews());
-        VolumeControlView volume = (VolumeControlView)UIViewController.Instance.GetUIView("VolumeControlView");
-        volume.SFXSlider.value = 0.25f;
-        volume.SoundSlider.value = 0.5f;
-        Play("tap CancelButton");
+        Play("slide SFXSlider 0.25", "slide SoundSlider 0.5", "tap CancelButton");
         AudioSource[] sources = AudioManager.Instance.GetComponents<AudioSource>();
         Assert.Equal((0.25f, 0.5f), (sources[0].volume, sources[1].volume));
         Restart();
@@ -42,6 +39,8 @@ public class AchievementTests : VisitorTest
     public void BackgroundTapRaisesItsSecretQuest(string thing, string quest)
     {
         SkipTutorial();
+        Stats.SubwayAccess = true;
+        Play("tap " + thing, "drag 700 200 700 2400", "drag 700 200 700 2400");
         Assert.Equal("0/1", Quest(quest));
         Play("tap " + thing);
         Assert.Equal("CLAIM", Quest(quest));

@@ -12,7 +12,7 @@ public abstract class VisitorTest : GameTest
     protected void WinstonVisits()
     {
         SkipTutorial();
-        Play("tap Sign0", "tap Provision0", "tap RefitBack");
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack");
         Street.TutorialUpdateScene();
         Play("wait 1");
     }
@@ -23,9 +23,15 @@ public abstract class VisitorTest : GameTest
         return Log.ToString().Split('\n').Last(line => line.StartsWith("Open views: "));
     }
 
-    /// <summary>The claim text ("3/10", "CLAIM" or "DONE") of the quest of that name in the settings' lists.</summary>
+    /// <summary>
+    /// The claim text ("3/10", "CLAIM" or "DONE") of the quest of that name in the settings' lists, opened afresh.
+    /// </summary>
     protected string Quest(string name)
     {
+        if (UIViewController.Instance.GetUIView("SettingsView").gameObject.activeSelf)
+        {
+            Play("wait 1", "tap CancelButton", "wait 1");
+        }
         Play("tap SettingsButton");
         return new[] { AchievementsView.Instance.DailyAchievementUIList, AchievementsView.Instance.GeneralAchievementUIList }
             .SelectMany(list => Enumerable.Range(0, list.transform.childCount).Select(i => list.transform.GetChild(i).GetComponent<AchievementElement>()))

@@ -8,17 +8,24 @@ public class MailTests : VisitorTest
     {
         WinstonVisits();
         Stats.PackageReady = true;
-        Play("tap JournalButton", "show Letter(Clone)", "tap Letter(Clone)");
+        Play("key Alpha0", "tap JournalButton", "wait 1", "show Letter(Clone)");
+        Assert.DoesNotContain("LetterText", Log.ToString());
+        Play("tap Letter(Clone)", "wait 3", "show Letter(Clone)");
         Assert.Contains("LetterText \"Hi! Welcome! My name is Winston! I enjoy snacking.\"", Log.ToString());
-        Assert.Equal(new[] { true }, Street.FirstVisitLogList.Select(letter => letter.IsASpeical));
-        Play("wait 3", "tap Letter(Clone)", "wait 1", "tap StickerLetter(Clone)", "wait 3", "tap StickerLetter(Clone)", "wait 1", "tap Package(Clone)");
+        Assert.Equal(new[] { true, false, true }, Street.FirstVisitLogList.Select(letter => letter.IsASpeical));
+        Play("tap Letter(Clone)", "wait 1");
+        foreach (string mail in new[] { "StickerLetter(Clone)", "Letter(Clone)", "StickerLetter(Clone)" })
+        {
+            Play("tap " + mail, "wait 3", "tap " + mail, "wait 1");
+        }
+        Play("tap Package(Clone)");
         Assert.Empty(Street.FirstVisitLogList);
         Assert.False(Stats.PackageReady);
         Play("wait 1", "tap LogLetter(Clone)");
         Assert.Empty(Street.VisitLogList);
         Play("wait 3", "tap LogLetter(Clone)", "wait 1");
         Assert.Equal("Open views: BackgroundView, StreetView, PigeonStreetView, UIView", OpenViews());
-        Assert.Equal(("1/3", "3/10"), (Quest("Welcome Gifts"), Quest("You've Got Mail")));
+        Assert.Equal(("1/3", "5/10"), (Quest("Welcome Gifts"), Quest("You've Got Mail")));
     }
 
     [Theory]

@@ -19,9 +19,10 @@ public class RuleTests : GameTest
     {
         SkipTutorial();
         Assert.Equal((0f, 0f), (Dog("Winston").AreNeedsMet(), Dog("Biscuit").AreNeedsMet()));
-        Play("tap Sign0", "tap Provision0", "tap RefitBack", "wait 1");
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack", "wait 1");
         Assert.Equal((1f, 1f, 0f), (Dog("Winston").AreNeedsMet(), Dog("Biscuit").AreNeedsMet(), Dog("Kenji").AreNeedsMet()));
-        Play("key B", "tap Sign8", "tap Provision2", "tap RefitBack");
+        Stats.ParkAccess = true;
+        Play("key B", "drag 100 1000 1540 1000", "tap Sign8", "wait 1", "tap Provision2", "tap RefitBack");
         Assert.Equal(1.25f, Dog("Winston").AreNeedsMet());
     }
 
@@ -43,7 +44,7 @@ public class RuleTests : GameTest
     public void AnEmptiedProvisionTakesItsVisitorsAway()
     {
         SkipTutorial();
-        Play("tap Sign0", "tap Provision0", "tap RefitBack", "key Alpha0");
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack", "key Alpha0");
         int visits = Street.VisitLogList.Count;
         Assert.True(Street.ItemManager.ActiveItemArray[0].ActiveProvision.GetHealth() <= 0);
         Assert.Empty(Street.StreetAttractionsList);

@@ -14,8 +14,8 @@ public class SaveTests : GameTest
     {
         SkipTutorial();
         Play(Enumerable.Repeat("key V", 8).ToArray());
-        Play("tap StoreButton", "wait 1", "tap BuyItem0", "tap Slot3", "tap Sign0", "tap Provision0", "tap RefitBack", "key Alpha0",
-            "tap Sign0", "tap Provision0", "tap RefitBack", "pause", "resume");
+        Play("tap StoreButton", "wait 1", "tap BuyItem0", "tap Slot3", "tap Sign0", "wait 1", "tap Provision0", "tap RefitBack",
+            "key Alpha0", "tap Sign0", "wait 1", "tap Provision0", "tap RefitBack", "pause", "resume");
         string[] visitors = Street.VisitLogList.Select(v => v.PersonName).ToArray();
         Assert.NotEmpty(visitors);
         Restart();

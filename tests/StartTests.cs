@@ -10,5 +10,9 @@ public class StartTests : GameTest
         Item[] placed = Street.ItemManager.ActiveItemArray;
         Assert.Equal(new[] { "Treat Truck", "The Stand", "Subway Stand" }, new[] { placed[0].ItemName, placed[8].ItemName, placed[16].ItemName });
         Assert.False(Stats.TutorialCompleted);
+        UIPanelView hud = UIPanelView.Instance;
+        Assert.DoesNotContain(new[] { hud.CollectionNotificationBubble, hud.SettingsNotificationBubble, hud.DailyQuestNotificationBubble,
+            hud.LifetimeQuestNotificationBubble, AchievementsView.Instance.DailyQuestNotificationBubble,
+            AchievementsView.Instance.LifetimeQuestNotificationBubble }, bubble => bubble.enabled);
     }
 }

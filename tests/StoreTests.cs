@@ -88,7 +88,7 @@ public class StoreTests : GameTest
         Street.AddToPigeonWallet(30);
         Street.AddToGoldPigeonWallet(4);
         Play("tap StoreButton", "wait 1", "tap BuyItem0", "tap BuyItem1", "tap StoreBack", "wait 1",
-            "tap Sign0", "tap Provision1", "tap Provision2");
+            "tap Sign0", "wait 1", "tap Provision1", "tap Provision2");
         Assert.False(Find("Balloon").IsOwned);
         Assert.False(Find("Cat Toy").IsOwned);
         Assert.False(Store.ConfirmationPanel.activeSelf);

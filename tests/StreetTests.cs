@@ -16,7 +16,8 @@ public class StreetTests : GameTest
     {
         Street.AddToPigeonWallet(80);
         Item[] placed = Street.ItemManager.ActiveItemArray;
-        Play("tap StoreButton", "wait 1", "tap StoreRight", "tap StoreRight", "tap BuyItem3", "tap Slot2", "wait 1");
+        Play("tap StoreButton", "wait 1", "tap StoreRight", "tap StoreRight", "tap BuyItem3", "tap Slot10", "tap Slot2", "wait 1");
+        Assert.Contains("Can't tap Slot10", Log.ToString());
         Assert.Equal("Tennis Ball", placed[2].ItemName);
         Assert.Equal(("Tennis Ball", "ItemArt_TennisBall"), (Street.Elements[2].name, SlotArt(2)));
         Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap BuyItem1", "tap BuyAndPlace", "tap Slot1", "tap ReplaceYes", "wait 1");
@@ -37,7 +38,7 @@ public class StreetTests : GameTest
         Street.AddToPigeonWallet(50);
         Street.AddToGoldPigeonWallet(5);
         Item truck = Street.ItemManager.ActiveItemArray[0];
-        Play("tap Sign0", "tap Provision1");
+        Play("tap Sign0", "wait 1", "tap Provision1");
         Assert.Equal(("Epic Burger", 180, 10), (truck.ActiveProvision.Name, truck.ActiveProvision.GetHealth(), Stats.Regular_Wealth));
         Assert.Equal(4, Street.ItemManager.IsProvActive());
         Play("tap Provision2", "tap RefitYes");
@@ -55,8 +56,11 @@ public class StreetTests : GameTest
         Assert.Equal(720f, main.localPosition.x);
         Play("tap StoreButton", "wait 1", "tap StoreLeft", "tap StoreLeft", "tap BuyPark", "tap StreetYes", "wait 1");
         Assert.Equal((50, true, 2160f), (Stats.Gold_wealth, Stats.ParkAccess, main.localPosition.x));
-        Play("drag 1540 1000 100 1000");
-        Assert.True(main.localPosition.x < 2160f);
+        BG_PondFX pond = GameObject.Find("Pond").GetComponent<BG_PondFX>();
+        Play("tap Pond", "wait 1");
+        Assert.Equal("Duck4", pond.DuckImage.sprite.name);
+        Play("drag 1200 1000 400 1000");
+        Assert.Equal(1368f, main.localPosition.x, 0.01f);
         Play("tap StoreButton", "wait 1", "tap BuySubway", "tap StreetYes", "wait 1");
         Assert.Equal((0, true, 0f), (Stats.Gold_wealth, Stats.SubwayAccess, subway.localPosition.y));
         Play("drag 700 2000 700 600");

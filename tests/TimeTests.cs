@@ -9,7 +9,7 @@ public class TimeTests : GameTest
     public void PassingTurnsBringsStreetFoodLoversToTheFilledTruckAndTheyLeavePigeons()
     {
         SkipTutorial();
-        Play("tap Sign0", "tap Provision0", "tap RefitBack", "key Alpha0");
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack", "key Alpha0");
         Assert.Equal(240, Stats.TurnCount);
         Assert.NotEmpty(Street.VisitLogList);
         Assert.All(Street.VisitLogList, v => Assert.Equal(("Treat Truck", "_Cookie"), (v.ObjName, v.ObjAssetName)));
@@ -37,7 +37,7 @@ public class TimeTests : GameTest
     public void PausingWithAFilledTruckSchedulesItsRunOutNotifications()
     {
         SkipTutorial();
-        Play("tap Sign0", "tap Provision0", "tap RefitBack");
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack");
         NotificationManager.CancelAll();
         Play("pause");
         Assert.Equal(new[] { ("Dog Biscuits is about to run out!", 115.0), ("Dog Biscuits is half gone!", 60.0) },

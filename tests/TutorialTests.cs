@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TutorialTests : VisitorTest
@@ -6,16 +7,18 @@ public class TutorialTests : VisitorTest
     [Fact]
     public void PlayerTakesTheTutorialFromStepZeroToCompleted()
     {
-        string[] commands = { "wait 2", "tap CentrePanel", "tap Sign0", "tap Provision0", "tap RefitBack", "wait 1",
-            "tap CentrePanel", "tap StoreButton", "tap BuyItem0", "tap Slot2", "tap CentrePanel", "tap Pigeon(Clone)", "tap PIGEON", "tap PIGEON",
-            "pause", "resume", "tap CameraButton", "tap _Winston", "tap Shutter", "tap CollectionButton", "tap CollectionButton", "wait 1",
-            "tap CentrePanel", "tap JournalButton", "tap MailBack", "tap CentrePanel" };
+        string[] commands = { "wait 2", "tap StoreButton", "tap CentrePanel", "tap Sign0", "wait 1", "tap Provision0", "tap RefitBack",
+            "wait 1", "tap CentrePanel", "wait 1", "tap StoreButton", "wait 1", "tap BuyItem0", "tap Slot2", "tap CentrePanel",
+            "tap Pigeon(Clone)", "tap PIGEON", "tap PIGEON", "pause", "resume", "tap CameraButton", "tap _Winston", "tap Shutter", "wait 1",
+            "tap CollectionButton", "wait 1", "tap CancelButton", "wait 1", "tap CentrePanel", "wait 1", "tap JournalButton", "tap MailBack",
+            "tap CentrePanel" };
         int[] steps = commands.Select(command =>
         {
             Play(command);
             return Stats.TutorialSteps;
         }).ToArray();
-        Assert.Equal(new[] { 0, 1, 1, 1, 1, 2, 2, 2, 2, 3, 4, 4, 4, 5, 6, 6, 7, 7, 7, 7, 7, 8, 8, 9, 10, 11 }, steps);
+        Assert.Contains("Can't tap StoreButton", Log.ToString());
+        Assert.Equal(new[] { 0, 0, 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 2, 3, 4, 4, 4, 5, 6, 6, 7, 7, 7, 7, 7, 7, 7, 8, 8, 8, 9, 10, 11 }, steps);
         Assert.True(Stats.TutorialCompleted);
         Assert.Equal((100, 10), (Stats.Regular_Wealth, Stats.Gold_wealth));
         Assert.Equal(1, Street.GetPersonList()[0].GetVisitCount());
@@ -29,7 +32,7 @@ public class TutorialTests : VisitorTest
         Play("tap UITab");
         Assert.DoesNotContain(UIPanelView.Instance.UIList, button => button.InStart);
         SkipTutorial();
-        Play("tap StoreButton", "wait 1");
+        Play("tap StoreButton", "wait 1", "tap StoreButton");
         Assert.EndsWith("UIView, StoreView", OpenViews());
         Assert.True(UIPanelView.Instance.UIList[2].InStart);
         Play("tap CancelButton", "wait 1");
@@ -37,8 +40,9 @@ public class TutorialTests : VisitorTest
         Assert.DoesNotContain(UIPanelView.Instance.UIList, button => button.InStart);
         Play("tap CollectionButton", "wait 2");
         Assert.EndsWith("UIView, CollectionView", OpenViews());
-        Play("tap CollectionButton", "wait 2", "tap SettingsButton");
+        Play("tap CancelButton", "wait 2", "tap SettingsButton");
         Assert.EndsWith("UIView, SettingsView, AchievementsView", OpenViews());
+        Assert.False(PlayerPrefs.HasKey("SettingsButtonState"));
         Play("tap CancelButton");
         Assert.EndsWith("UIView", OpenViews());
     }

@@ -14,12 +14,16 @@ namespace UnityEngine
             Engine.Scenes.Add((name, build));
         }
 
-        /// <summary>Takes the (inactive) object out of the scene as an asset and makes it active without waking it.</summary>
+        /// <summary>Takes the (inactive) object out of the scene as an asset and makes it active without waking it; a path
+        /// (null for none) lets Resources.Load find it.</summary>
         public static void RegisterPrefab(string path, GameObject prefab)
         {
             MarkAsset(prefab);
             prefab.ActiveSelf = true;
-            Engine.Prefabs[path] = prefab;
+            if (path != null)
+            {
+                Engine.Prefabs[path] = prefab;
+            }
         }
 
         private static void MarkAsset(GameObject go)

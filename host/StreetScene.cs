@@ -273,9 +273,12 @@ public partial class StreetScene
         GameObject layout = Obj("GenericLayout", null, false);
         Layout spots = layout.AddComponent<Layout>();
         spots.AnimationType = AnimType.HOLD;
-        spots.BuildingPositions = Enumerable.Range(0, 3).Select(k => Obj("Spot" + k, layout.transform).transform).ToList();
         // Spots 50 apart, so that visitors at one attraction stand apart.
-        spots.BuildingPositions.ForEach(spot => spot.localPosition = new Vector3(50 * spots.BuildingPositions.IndexOf(spot), 0, 0));
+        spots.BuildingPositions = Enumerable.Range(0, 3).Select(k => Obj("Spot" + k, layout.transform).transform).ToList();
+        for (int k = 0; k < 3; k++)
+        {
+            spots.BuildingPositions[k].localPosition = new Vector3(50 * k, 0, 0);
+        }
         spots.BuildingPositionsLayers = new List<int> { 0, 1, 0 };
         Register("Prefabs/Layouts/GenericLayout", layout);
 

@@ -43,7 +43,17 @@ public class TutorialTests : VisitorTest
         Play("tap CancelButton", "wait 2", "tap SettingsButton");
         Assert.EndsWith("UIView, SettingsView, AchievementsView", OpenViews());
         Assert.False(PlayerPrefs.HasKey("SettingsButtonState"));
-        Play("tap CancelButton");
+        Play("wait 1", "tap UITab", "wait 1", "tap UITab", "wait 1");
+        AssertHudAtRest();
+        Play("tap CancelButton", "wait 1");
         Assert.EndsWith("UIView", OpenViews());
+        AssertHudAtRest();
+    }
+
+    private static void AssertHudAtRest()
+    {
+        string positions = string.Join(" ", UIPanelView.Instance.UIList.Select(button => (button.transform.position.x, button.transform.position.y)));
+        Program.Play("wait 0.5");
+        Assert.Equal(positions, string.Join(" ", UIPanelView.Instance.UIList.Select(button => (button.transform.position.x, button.transform.position.y))));
     }
 }

@@ -878,7 +878,7 @@ public class UIPanelView : UIView
 
                 for (int n = 0; n < UIList.Count; n++)
                 {
-                    UIList[n].ActivateLerp(_toggledOn);
+                    UIList[n].ActivateLerp(false);
                 }
             }
         }       
@@ -901,7 +901,7 @@ public class UIPanelView : UIView
 
                     for (int n = 0; n < UIList.Count; n++)
                     {
-                        UIList[n].ActivateLerp(_toggledOn);
+                        UIList[n].ActivateLerp(false);
                     }
                 }
                 else
@@ -915,7 +915,7 @@ public class UIPanelView : UIView
 
                     for (int n = 0; n < UIList.Count; n++)
                     {
-                        UIList[n].ActivateLerp(_toggledOn);
+                        UIList[n].ActivateLerp(false);
                     }
                 }
             }

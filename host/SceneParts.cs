@@ -37,6 +37,14 @@ public partial class StreetScene
         return rect;
     }
 
+    /// <summary>A list row's height, as its list lays it out.</summary>
+    private static LayoutElement Row(GameObject row, float height)
+    {
+        LayoutElement layout = row.AddComponent<LayoutElement>();
+        layout.preferredHeight = height;
+        return layout;
+    }
+
     private static GameObject ImagePrefab(string name, Sprite sprite)
     {
         GameObject prefab = Obj(name, null, false);

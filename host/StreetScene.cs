@@ -287,7 +287,7 @@ public partial class StreetScene
         Register("Prefabs/HoldLayouts/GenericHoldLayout", hold);
 
         GameObject visit = Obj("VisitLogElement", null, false);
-        visit.AddComponent<VisitElement>();
+        visit.AddComponent<VisitElement>().objLayout = Row(visit, 60);
         Register("Prefabs/UIElements/VisitLogElement", visit);
     }
 
@@ -414,6 +414,7 @@ public partial class StreetScene
         Transform book = (_collection.BookHolder = Obj("Book", _collection.transform)).transform;
         Button cover = Btn("BookCover", book, _collection.CoverTapped);
         _collection.BookCover = cover.GetComponent<Image>();
+        _collection.OpenCover = Btn("OpenCover", _collection.transform, _collection.CoverTapped).GetComponent<Image>();
         _collection.StickerList = _people.Select(p =>
         {
             Button sticker = Btn("Sticker" + p.AssetName, cover.transform, null);
@@ -499,6 +500,7 @@ public partial class StreetScene
         AchievementElement achievement = element.AddComponent<AchievementElement>();
         achievement.ClaimButton = Btn("Claim", element.transform, achievement.ClaimAchievement);
         achievement.ClaimButton.interactable = false;
+        achievement.Layout = Row(element, 150);
         _achievements.AchievementPrefab = Register(null, element).GetComponent<AchievementElement>();
 
         BadgedEarnedPanelAlert badge = Obj("Badge", Root).AddComponent<BadgedEarnedPanelAlert>();

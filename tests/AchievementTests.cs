@@ -12,7 +12,14 @@ public class AchievementTests : VisitorTest
         SkipTutorial();
         Play("tap Phone");
         Assert.Equal("CLAIM", Quest("RINGing in the Rain"));
-        Play("tap QuestsTypeButton", "tap Claim");
+        Play("tap QuestsTypeButton");
+        UIList quests = AchievementsView.Instance.GeneralAchievementUIList;
+        Assert.Equal((3, 64), (RowHeights(AchievementsView.Instance.DailyAchievementUIList).Length, RowHeights(quests).Length));
+        AchievementElement[] finished = Enumerable.Range(0, quests.transform.childCount).Select(i => quests.transform.GetChild(i).GetComponent<AchievementElement>())
+            .Where(quest => quest != null && quest.ClaimButton.interactable).ToArray();
+        Assert.NotEmpty(finished);
+        Assert.All(finished, quest => Assert.InRange(quest.transform.position.y, 0, Screen.height));
+        Play("tap Claim");
         Assert.Equal(50, Stats.Regular_Wealth);
         Restart();
         Assert.Equal(("DONE", 50), (Quest("RINGing in the Rain"), Stats.Regular_Wealth));

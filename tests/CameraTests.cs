@@ -27,6 +27,15 @@ public abstract class VisitorTest : GameTest
     /// <summary>
     /// The claim text ("3/10", "CLAIM" or "DONE") of the quest of that name in the settings' lists, opened afresh.
     /// </summary>
+    /// <summary>The screen heights of the list's rows in its order, each checked to stand below the one before.</summary>
+    protected static float[] RowHeights(UIList list)
+    {
+        float[] heights = Enumerable.Range(0, list.transform.childCount).Select(list.transform.GetChild)
+            .Where(row => row.GetComponent<ListElement>() != null).Select(row => row.position.y).ToArray();
+        Assert.All(heights.Skip(1).Zip(heights), pair => Assert.True(pair.First < pair.Second));
+        return heights;
+    }
+
     protected string Quest(string name)
     {
         if (UIViewController.Instance.GetUIView("SettingsView").gameObject.activeSelf)
@@ -76,6 +85,12 @@ public class CameraTests : VisitorTest
         Assert.Equal(new[] { true, false }, new[] { "Photo0", "Photo1" }.Select(photo => GameObject.Find(photo).GetComponent<Image>().enabled));
         Play("tap PersonBack");
         Assert.EndsWith("UIView, CollectionView", OpenViews());
+        Play("tap OpenCover", "wait 1", "tap Sticker_Winston", "tap OpenSticker", "wait 4");
+        LetterElement sticker = GameObject.Find("StickerLetter(Clone)").GetComponent<LetterElement>();
+        Assert.Equal("Winston", sticker.LetterHeader.text);
+        Assert.InRange(sticker.LetterObj.transform.position.y, 0, Screen.height);
+        Play("tap StickerLetter(Clone)", "tap CancelButton", "wait 2");
+        Assert.Equal("CLAIM", Quest("A Sticker to Remember"));
     }
 
     [Theory]

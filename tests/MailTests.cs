@@ -1,4 +1,6 @@
 using System.Linq;
+using dranevel.UI;
+using UnityEngine;
 using Xunit;
 
 public class MailTests : VisitorTest
@@ -23,7 +25,11 @@ public class MailTests : VisitorTest
         Assert.False(Stats.PackageReady);
         Play("wait 1", "tap LogLetter(Clone)");
         Assert.Empty(Street.VisitLogList);
-        Play("wait 3", "tap LogLetter(Clone)", "wait 1");
+        Play("wait 3");
+        float[] rows = RowHeights(((VisitorLogPanelAlert)UIViewController.Instance.GetUIView("VisitorLogAlert")).VistorLogUIList);
+        Assert.Equal(3, rows.Length);
+        Assert.All(rows, y => Assert.InRange(y, 0, Screen.height));
+        Play("tap LogLetter(Clone)", "wait 1");
         Assert.Equal("Open views: BackgroundView, StreetView, PigeonStreetView, UIView", OpenViews());
         Assert.Equal(("1/3", "7/10"), (Quest("Welcome Gifts"), Quest("You've Got Mail")));
     }

@@ -47,16 +47,24 @@ namespace dranevel.UI
     {
     }
 
-    /// <summary>A scrolling list: added elements become children of the list's own object.</summary>
+    /// <summary>
+    /// A scrolling list: added elements become children of the list's own object, laid out in a column from its
+    /// position down, each row as high as its LayoutElement's preferred height, else its RectTransform's.
+    /// </summary>
     public class UIList : MonoBehaviour
     {
         public ScrollRect Scroll;
 
         private readonly List<ListElement> _elements = new List<ListElement>();
+        private float _bottom;
 
         public void AddListElement(ListElement element)
         {
             element.transform.SetParent(transform);
+            LayoutElement layout = element.GetComponent<LayoutElement>();
+            float height = layout != null ? layout.preferredHeight : ((RectTransform)element.transform).sizeDelta.y;
+            element.transform.localPosition = new Vector3(0, -_bottom - height / 2, 0);
+            _bottom += height;
             _elements.Add(element);
         }
 
@@ -67,6 +75,7 @@ namespace dranevel.UI
                 Destroy(element.gameObject);
             }
             _elements.Clear();
+            _bottom = 0;
         }
     }
 }

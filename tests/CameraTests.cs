@@ -24,9 +24,6 @@ public abstract class VisitorTest : GameTest
         return Log.ToString().Split('\n').Last(line => line.StartsWith("Open views: "));
     }
 
-    /// <summary>
-    /// The claim text ("3/10", "CLAIM" or "DONE") of the quest of that name in the settings' lists, opened afresh.
-    /// </summary>
     /// <summary>The screen heights of the list's rows in its order, each checked to stand below the one before.</summary>
     protected static float[] RowHeights(UIList list)
     {
@@ -36,6 +33,9 @@ public abstract class VisitorTest : GameTest
         return heights;
     }
 
+    /// <summary>
+    /// The claim text ("3/10", "CLAIM" or "DONE") of the quest of that name in the settings' lists, opened afresh.
+    /// </summary>
     protected string Quest(string name)
     {
         if (UIViewController.Instance.GetUIView("SettingsView").gameObject.activeSelf)

@@ -52,8 +52,9 @@ public class TutorialTests : VisitorTest
 
     private static void AssertHudAtRest()
     {
-        string positions = string.Join(" ", UIPanelView.Instance.UIList.Select(button => (button.transform.position.x, button.transform.position.y)));
+        string Positions() => string.Join(" ", UIPanelView.Instance.UIList.Select(button => (button.transform.position.x, button.transform.position.y)));
+        string positions = Positions();
         Program.Play("wait 0.5");
-        Assert.Equal(positions, string.Join(" ", UIPanelView.Instance.UIList.Select(button => (button.transform.position.x, button.transform.position.y))));
+        Assert.Equal(positions, Positions());
     }
 }

@@ -21,8 +21,10 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Start(args.Length > 1 && args[0] == "--data"
-            ? args[1]
+        int data = Array.IndexOf(args, "--data");
+        StreetScene.CheatMode = args.Contains("--cheats");
+        Start(data >= 0 && data + 1 < args.Length
+            ? args[data + 1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".centralbark"));
         string line;
         while ((line = Console.ReadLine()) != null && Play(line.Trim()))

@@ -17,6 +17,9 @@ public partial class StreetScene
     /// <summary>The current scene's interface root, searched by tap and show.</summary>
     public static Transform Root;
 
+    /// <summary>The street's cheat mode, as a developer build sets it: the CheatButton and the debug keys.</summary>
+    public static bool CheatMode;
+
     /// <summary>Slot j of each street: the building, then a large object slot covering two small ones,
     /// a large consumable slot covering two small ones, and a lone small object slot.</summary>
     private static readonly ItemType[] _slotTypes = { ItemType.BUILDING, ItemType.OBJECT, ItemType.OBJECT, ItemType.OBJECT,
@@ -136,6 +139,7 @@ public partial class StreetScene
     {
         _street = Obj("StreetView", Root).AddComponent<StreetManagerView>();
         _street.transform.position = Vector3.zero;
+        _street.CheatModeOn = CheatMode;
         TimeManager time = _street.gameObject.AddComponent<TimeManager>();
         _street.TimeManagerScript = time;
         StreetSegmentElement[] segments = Enumerable.Range(0, 3).Select(BuildSegment).ToArray();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using dranevel.UI;
 using UnityEngine;
@@ -107,15 +108,24 @@ public class AchievementTests : VisitorTest
         }
         SkipTutorial();
         DateTime expiry = DateTime.UtcNow.AddHours(hoursLeft);
-        PlayerPrefs.SetString(AchievementsView.GenerationDateString, expiry.ToString());
+        PlayerPrefs.SetString(AchievementsView.GenerationDateString, expiry.ToString(CultureInfo.InvariantCulture));
         Restart();
         Assert.Equal(renewed ? DateTime.UtcNow.AddDays(1) : expiry, NextDailies(), TimeSpan.FromMinutes(1));
         Assert.Equal(3, AchievementsView.Instance.SaveDailyAchievements().Select(daily => daily.AchievementName).Distinct().Count());
         Assert.Equal(renewed, AchievementsView.Instance.SaveDailyAchievements().All(daily => daily.AchievementCount == 0));
     }
 
+    [Fact]
+    public void DailiesAreDrawnWhenNoneWereSavedBeforeTheirDate()
+    {
+        SkipTutorial();
+        PlayerPrefs.SetString("DAILY_ACHIEVEMENT_DATA", "");
+        Restart();
+        Assert.Equal(3, AchievementsView.Instance.SaveDailyAchievements().Count);
+    }
+
     private static DateTime NextDailies()
     {
-        return DateTime.Parse(PlayerPrefs.GetString(AchievementsView.GenerationDateString));
+        return DateTime.Parse(PlayerPrefs.GetString(AchievementsView.GenerationDateString), CultureInfo.InvariantCulture);
     }
 }

@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(Log);
+        StreetScene.CheatMode = true; // the debug keys pass turns and fill the wallets
         UnityHost.Reset();
         UnityHost.Seed(1);
         Program.Start(Data);

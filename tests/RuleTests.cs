@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class RuleTests : GameTest
@@ -24,6 +25,41 @@ public class RuleTests : GameTest
         Stats.ParkAccess = true;
         Play("key B", "drag 100 1000 1540 1000", "tap Sign8", "wait 1", "tap Provision2", "tap RefitBack");
         Assert.Equal(1.25f, Dog("Winston").AreNeedsMet());
+        Dog("Winston").InterestNeeds = "Street Food/10/Toy/5";
+        Dog("Winston").InitPerson(0);
+        Assert.Equal((1.25f, "Treat Truck"), (Dog("Winston").AreNeedsMet(), Dog("Winston").SavedAttraction.ObjName));
+    }
+
+    [Fact]
+    public void ASpecialVisitorHidesItsObjectAndPlaysItsSpecialOut()
+    {
+        SkipTutorial();
+        Street.ToggleTimeMethod();
+        Play("key Alpha9", "key Alpha9");
+        Play(Enumerable.Repeat("key V", 4).ToArray());
+        Play("tap StoreButton", "wait 1", "tap SortButton", "tap Sort3", "tap BuyItem1", "tap Slot3", "wait 1", "tap Sign0", "wait 1",
+            "tap Provision0", "tap RefitBack", "key E", "key E");
+        Animator spike = GameObject.Find("_PunkDog").GetComponent<Animator>();
+        Assert.Equal(Color.clear, ((StreetSlotElement)Street.Elements[3]).SlotImage.color);
+        for (int k = 0; k < 20; k++)
+        {
+            int seen = spike.Triggers.Count;
+            Play("wait 0.5");
+            Assert.InRange(spike.Triggers.Count - seen, 0, 1);
+        }
+        Assert.True(spike.Triggers.Count(t => t == "Special") > 2);
+    }
+
+    [Fact]
+    public void AVisitorWithNoFreeSpotLeavesNoVisit()
+    {
+        SkipTutorial();
+        Play("tap Sign0", "wait 1", "tap Provision0", "tap RefitBack");
+        for (int k = 0; k < 4; k++)
+        {
+            Street.TutorialUpdateScene();
+        }
+        Assert.Equal(3, Street.VisitLogList.Count);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -42,6 +43,31 @@ public class SaveTests : GameTest
         Restart();
         Assert.Equal("", PlayerPrefs.GetString("PICTURE_FILE"));
         Assert.Equal(2, JsonConvert.DeserializeObject<List<PictureFile>>(File.ReadAllText(Path.Combine(Data, "PicFile.json"))).Single().PersonID);
+    }
+
+    [Fact]
+    public void WithoutCheatModeTheDebugKeysDoNothing()
+    {
+        SkipTutorial();
+        StreetScene.CheatMode = false;
+        Restart();
+        Play("key V", "key Alpha0", "key M");
+        Assert.Equal((0, 0, true), (Stats.Regular_Wealth, Stats.TurnCount, Stats.TutorialCompleted));
+        Assert.Null(GameObject.Find("CheatButton"));
+    }
+
+    [Fact]
+    public void ASaveLoadsWithoutItsPictureFileAndAfterTheLocaleChanges()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+        SkipTutorial();
+        File.Delete(Path.Combine(Data, "PicFile.json"));
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        Restart();
+        CultureInfo.CurrentCulture = culture;
+        Assert.True(Stats.TutorialCompleted);
+        Assert.Empty(PictureManager.Instance.PictureList);
     }
 
     [Fact]

@@ -166,8 +166,6 @@ namespace UnityEngine
         public readonly List<string> Triggers = new List<string>();
         internal string[] Layers = new string[0];
 
-        public float playbackTime => 0f;
-
         public void SetTrigger(string name)
         {
             Triggers.Add(name);
@@ -190,6 +188,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
+        /// <summary>The state's clip length: 0, as the blank art has no clips.</summary>
+        public float length;
     }
 
     public class AudioSource : Behaviour

@@ -66,11 +66,6 @@ namespace UnityEngine
         {
             return (T)Engine.Instantiate(original, position, rotation, parent);
         }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Instantiate(original, position, rotation, null);
-        }
     }
 
     public class Component : Object

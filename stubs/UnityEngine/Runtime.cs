@@ -182,11 +182,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static Object Load(string path)
-        {
-            return Load<Object>(path);
-        }
     }
 
     public sealed class Coroutine

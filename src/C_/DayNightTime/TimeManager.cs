@@ -307,6 +307,11 @@ public class TimeManager : MonoBehaviour
             UnderStreetSeg1.sprite = UnderStreetSeg1Night;
 
             SkyBoxObj.sprite = NightSky;
+
+            for (int i = 0; i < _cloudList.Count; i++)
+            {
+                _cloudList[i].sprite = _cloudList[i].name == "Cloud0(Clone)" ? NightCloud0 : NightCloud1;
+            }
         }
         else // it is dawn or dusk
         {

@@ -35,7 +35,7 @@ public class PictureManager : MonoBehaviour
     {
         if (!Instance)
         {
-            Instance = (PictureManager)Instantiate(Resources.Load("PictureManager"), Vector3.zero, Quaternion.identity);
+            Instance = Instantiate(Resources.Load<PictureManager>("PictureManager"), Vector3.zero, Quaternion.identity);
 
         }
     }
@@ -177,7 +177,7 @@ public class PictureManager : MonoBehaviour
             tempText.LoadImage(_pictureList[i].PersonPicture);
             _pictureList[i].PersonPicture = tempText.EncodeToJPG();
         }
-
+        Destroy(tempText);
     }
 
     private List<PictureFile> _testPictureList;
@@ -191,6 +191,7 @@ public class PictureManager : MonoBehaviour
         Texture2D tempText = new Texture2D((int)(_cameraSize.x), (int)(_cameraSize.y), TextureFormat.ARGB32, false);
         Camera.main.Render();
         RenderTexture.active = rt;
+        tempText.ReadPixels(new Rect(0, 0, _cameraSize.x, _cameraSize.y), 0, 0);
         Camera.main.targetTexture = null;
         RenderTexture.active = null;
         Destroy(rt);

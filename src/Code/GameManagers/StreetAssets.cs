@@ -168,7 +168,7 @@ public class StreetAssets : MonoBehaviour
     {
         if (!Instance)
         {
-            Instance = (StreetAssets)Instantiate(Resources.Load("StreetAssets"), Vector3.zero, Quaternion.identity);
+            Instance = Instantiate(Resources.Load<StreetAssets>("StreetAssets"), Vector3.zero, Quaternion.identity);
 
         }
     }

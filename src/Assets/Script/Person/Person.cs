@@ -283,13 +283,16 @@ public class Person {
             {
                 for (int j = 0; j < streetSpaces.Count; j++)
                 {
-                    if (streetSpaces[j].Interest == _interestNeedsArray[i].PersonInterest && streetSpaces[j].AttractionLayout.CheckForSpace() && _interestNeedsArray[i].InterestValue > idealiestValue)
+                    if (streetSpaces[j].Interest == _interestNeedsArray[i].PersonInterest && streetSpaces[j].AttractionLayout.CheckForSpace())
                     {
                         needsMet = hardNeedsMet;
                         chanceVal = 1;
                         tempNeedsMetVal++;
-                        SavedAttraction = streetSpaces[j];
-                        idealiestValue = _interestNeedsArray[i].InterestValue;
+                        if (_interestNeedsArray[i].InterestValue > idealiestValue)
+                        {
+                            SavedAttraction = streetSpaces[j];
+                            idealiestValue = _interestNeedsArray[i].InterestValue;
+                        }
                         break;
                     }
                 }

@@ -43,6 +43,7 @@ public class Layout : MonoBehaviour
 
     void Update()
     {
+        bool hidden = false;
         for(int i = 0; i<_buildingSlots.Length; i++)
         {
             if(_buildingSlots[i].PersonObj && AnimatorArray[i].animator && AnimatorArray[i].animator.isActiveAndEnabled)
@@ -51,14 +52,14 @@ public class Layout : MonoBehaviour
                 if(animTimerArray[i] > animTimerGoalArray[i])
                 {
                     animTimerArray[i] = 0;
-                    animTimerGoalArray[i] = Random.Range(animTimerMin,animTimerMax)+ AnimatorArray[i].animator.playbackTime;
+                    animTimerGoalArray[i] = Random.Range(animTimerMin,animTimerMax)+ AnimatorArray[i].animator.GetCurrentAnimatorStateInfo(0).length;
 
                     if (AnimatorArray[i].isSpecial)
                     {
                         if(Random.Range(0,3)==2 && !_lastAnimSpecial)
                         {
                             AnimatorArray[i].animator.SetTrigger("Special");
-                            animTimerGoalArray[i] = AnimatorArray[i].animator.playbackTime;
+                            animTimerGoalArray[i] += AnimatorArray[i].animator.GetCurrentAnimatorStateInfo(0).length;
                             _lastAnimSpecial = true;
                             if(ObjAssetName == "_SpikeCollar")
                             {
@@ -131,6 +132,7 @@ public class Layout : MonoBehaviour
             {
                 SlotImage.color = Color.clear;
                 _streetSlot.ShadowImage.enabled = false;
+                hidden = true;
             }            
             else if (_buildingSlots[i].PersonObj && AnimatorArray[i].isSpecial)
             {
@@ -138,9 +140,10 @@ public class Layout : MonoBehaviour
                 {
                     SlotImage.color = Color.clear;
                     _streetSlot.ShadowImage.enabled = false;
+                    hidden = true;
                 }
             }
-            else
+            else if (!hidden) // an empty spot shows the object again unless an earlier visitor hides it
             {
                 SlotImage.color = Color.white;
                 if(_streetSlot.ShadowImage)

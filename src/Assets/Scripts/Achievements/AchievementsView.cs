@@ -184,8 +184,8 @@ public class AchievementsView : UIView
             string date = PlayerPrefs.GetString(GenerationDateString, string.Empty);
             if (date != string.Empty)
             {
-                System.DateTime newDate = System.DateTime.Parse(date);
-                if (System.DateTime.UtcNow.ToLocalTime() > newDate)
+                System.DateTime newDate = System.DateTime.Parse(date, System.Globalization.CultureInfo.InvariantCulture);
+                if (System.DateTime.UtcNow > newDate)
                 {
                     Debug.Log("hit BASED ON TIME");
                     GenerateRandomAchievements();
@@ -209,7 +209,7 @@ public class AchievementsView : UIView
         // Automatically Generate new daily achievements to pick from
         System.DateTime date = System.DateTime.UtcNow;
         date = date.AddDays(1);
-        PlayerPrefs.SetString(GenerationDateString, date.ToString());
+        PlayerPrefs.SetString(GenerationDateString, date.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         int[] _usedGoals = new int[3] { -1, -1, -1 };
         int _tempCounter = 0;
@@ -577,7 +577,7 @@ public class AchievementsView : UIView
         }
         else // we dont have daily data yet cuz we havent been saved before
         {
-            if (DailyAchievementsList.Count < 0)
+            if (DailyAchievementsList.Count == 0)
             {
                 GenerateRandomAchievements();
             }

@@ -240,15 +240,15 @@ public class PersonManager
 
                 _activePersonGameObjectList.Add(newActivePerson);
             }
-        }
 
-        StreetManagerView.Instance.AddLogEntry(PersonList[personID]);
+            StreetManagerView.Instance.AddLogEntry(PersonList[personID]);
 
-        if (PersonList[personID].SavedArtifact == PersonList[personID].GetVisitCount())
-        {
-            StreetManagerView.Instance.AddArtifactLetter(PersonList[personID]);
+            if (PersonList[personID].SavedArtifact == PersonList[personID].GetVisitCount())
+            {
+                StreetManagerView.Instance.AddArtifactLetter(PersonList[personID]);
+            }
+            StreetManagerView.Instance.SaveData("CheckAndCreateActivePerson");
         }
-        StreetManagerView.Instance.SaveData("CheckAndCreateActivePerson");
     }
 
     public void CheckAndCreateActivePersonFromLoad(int personID, Attraction destinationAttraction)
@@ -293,7 +293,7 @@ public class PersonManager
                 if (destinationAttraction.ObjAssetName == PersonList[personID].SpecialObject)
                 {
                     anim.SetTrigger("Special");
-
+                    newPersonObj.GetComponent<PersonTapControl>().SetupPerson(true);
                     if (destinationAttraction.ObjAssetName == "_SpikeCollar")
                     {
                         AudioManager.Instance.PlaySFX(SFX.Dog_BDSM1);

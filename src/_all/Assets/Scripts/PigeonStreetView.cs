@@ -165,8 +165,10 @@ public class PigeonStreetView : UIView
 				ActivePigeonObjectsArray[PigeonIndexList[randID]] = newPigeon;
 				if(presetVal == true)
 					_pigeonArray[PigeonIndexList[randID]] = new Pigeon(newPigeonCount, pigType);
-				else
+				else if(pigType == Pigeon.PigeonType.REGULAR)
 					_pigeonArray[PigeonIndexList[randID]] = new Pigeon(UnityEngine.Random.Range(_pigeonLowVal, _pigeonHighVal)+ newPigeonCount, pigType);
+				else
+					_pigeonArray[PigeonIndexList[randID]] = new Pigeon(1, pigType);
 				int tempID = PigeonIndexList[randID];
 				newPigeon.GetComponent<Button>().onClick.AddListener(() => ClickPigeon(tempID));
 				spawnedNewPigeonOnEmptySlot = true;

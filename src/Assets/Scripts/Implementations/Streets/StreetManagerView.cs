@@ -833,7 +833,7 @@ public class StreetManagerView : UIView
         }
         
         // Cheat for getting achievements.
-        if (Input.GetKeyDown(KeyCode.A))
+        if (CheatModeOn && Input.GetKeyDown(KeyCode.A))
         {
             AchievementsView.Instance.TESTACHIEVEMENT();
         }
@@ -870,36 +870,36 @@ public class StreetManagerView : UIView
             }
         }
 
-        if(Input.GetKeyDown(KeyCode.M))
+        if(CheatModeOn && Input.GetKeyDown(KeyCode.M))
         {
             ResetData();
         }
 
-        if(Input.GetKeyDown(KeyCode.D))
+        if(CheatModeOn && Input.GetKeyDown(KeyCode.D))
         {
             HandleAnalytics();
         }
         
-        if(Input.GetKeyDown(KeyCode.S))
+        if(CheatModeOn && Input.GetKeyDown(KeyCode.S))
         {
             SaveData("Key Command");
         }
         
-        if (Input.GetKey(KeyCode.V))
+        if (CheatModeOn && Input.GetKey(KeyCode.V))
         {
             PlayerStats.Regular_Wealth += 10;
         }      
         
-        if (Input.GetKey(KeyCode.B))
+        if (CheatModeOn && Input.GetKey(KeyCode.B))
         {
             PlayerStats.Gold_wealth += 10;
         }
 
-        if (Input.GetKeyDown(KeyCode.Alpha0))
+        if (CheatModeOn && Input.GetKeyDown(KeyCode.Alpha0))
         {
             UpdateScene(240);
         }
-        if (Input.GetKeyDown(KeyCode.Alpha9))
+        if (CheatModeOn && Input.GetKeyDown(KeyCode.Alpha9))
         {
             UpdateScene(480);
         }
@@ -1004,7 +1004,7 @@ public class StreetManagerView : UIView
         {
             if(PlayerPrefs.GetString(TIME_KEY) != string.Empty)
             {
-                timePassed = (int)(DateTime.UtcNow - Convert.ToDateTime(PlayerPrefs.GetString(TIME_KEY))).TotalMinutes;
+                timePassed = (int)(DateTime.UtcNow - Convert.ToDateTime(PlayerPrefs.GetString(TIME_KEY), System.Globalization.CultureInfo.InvariantCulture)).TotalMinutes;
             }
             else
             {
@@ -1044,7 +1044,7 @@ public class StreetManagerView : UIView
 		// Number management and book keeping.
 		TurnsText.text = PlayerStats.TurnCount.ToString();
 		SaveData("UpdateScene");
-		PlayerPrefs.SetString(TIME_KEY, DateTime.UtcNow.ToString());
+		PlayerPrefs.SetString(TIME_KEY, DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
 
@@ -2183,7 +2183,7 @@ public class StreetManagerView : UIView
             PlayerPrefs.SetString(SAVED_PICTURES, string.Empty);
             PictureManager.Instance.UpdatePictureListTypes();
         }
-        else
+        else if (System.IO.File.Exists(picPath))
         {
             visitedPicturesJson = System.IO.File.ReadAllText(picPath);
             PictureManager.Instance.PictureList = JsonConvert.DeserializeObject<List<PictureFile>>(visitedPicturesJson);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests : VisitorTest
@@ -48,6 +49,18 @@ public class TutorialTests : VisitorTest
         Play("tap CancelButton", "wait 1");
         Assert.EndsWith("UIView", OpenViews());
         AssertHudAtRest();
+    }
+
+    [Fact]
+    public void ClickedButtonShrinksThenGrowsBack()
+    {
+        SkipTutorial();
+        UIClick click = GameObject.Find("StoreButton").AddComponent<UIClick>();
+        Play("wait 0.1");
+        float pressed = 0;
+        click.GetComponent<Button>().onClick.AddListener(() => pressed = click.transform.localScale.x);
+        Play("tap StoreButton", "wait 0.5");
+        Assert.Equal((click.to.x, click.from.x), (pressed, click.transform.localScale.x));
     }
 
     private static void AssertHudAtRest()

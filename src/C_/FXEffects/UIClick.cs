@@ -15,7 +15,7 @@ public class UIClick : MonoBehaviour
     
     void OnClick()
     {
-        GetComponent<RectTransform>().localScale = to;
+        StartCoroutine(Scaling());
         Debug.Log("onclick");
     }
 

@@ -187,7 +187,9 @@ public class StoreView : dranevel.UI.UIView
         _activeItemList.Clear();
         for (int i = 0; i < _sortedItemList.Count; i++) {
             if (_sortedItemList[i].GetValueType() == PigeonValueType.GOLD) {
-                _activeItemList.Add(i);
+                if (_sortedItemList[i].Type != ItemType.BUILDING || _sortedItemList[i].IsActive == false) {
+                    _activeItemList.Add(i);
+                }
             }
         }
         for (int i = 0; i < _sortedItemList.Count; i++) {
@@ -233,7 +235,7 @@ public class StoreView : dranevel.UI.UIView
 
         for (int i = 0; i < _names.Count; i++) {
             for (int j = 0; j < _sortedItemList.Count; j++) {
-                if (_names[i] == _sortedItemList[j].ItemName) {
+                if (_names[i] == _sortedItemList[j].ItemName && !_activeItemList.Contains(j)) {
                     if (_sortedItemList[j].Type != ItemType.BUILDING || _sortedItemList[j].IsActive == false) {
                         _activeItemList.Add(j);
                         j = _sortedItemList.Count;
@@ -428,6 +430,11 @@ public class StoreView : dranevel.UI.UIView
             }
             // the page count and store pages are updated.
             UpdatePageCount();
+            // if the new count makes this page the street or pigeon page, that page is set up instead.
+            if (_pageNum == _storePageCount || _pageNum == _storePageCount + 1) {
+                SetUpSlots();
+                return;
+            }
 
             int slotIndex;
             // this is for populating the store with the items that each cell will have. If the player is not wealthy enough, the alpha is changed for that item slot.

@@ -90,7 +90,7 @@ public class CameraTests : VisitorTest
         Assert.Equal("Winston", sticker.LetterHeader.text);
         Assert.InRange(sticker.LetterObj.transform.position.y, 0, Screen.height);
         Play("tap StickerLetter(Clone)", "tap CancelButton", "wait 2");
-        Assert.Equal("CLAIM", Quest("A Sticker to Remember"));
+        Assert.Equal("0/1", Quest("A Sticker to Remember"));
     }
 
     [Theory]

@@ -131,7 +131,7 @@ public class CollectionView : dranevel.UI.UIView {
 
                         BookCover.transform.localPosition = Vector3.Lerp(_coverStartPos, _coverEndPos, progress);
                     }
-                } else if (_coverActive && _bookTimer < _coverTimerCap) {
+                } else if (_coverActive) {
                     if (_bookTimer < _coverTimerCap) {
                         _bookTimer += Time.deltaTime;
                         progress = _bookTimer / _coverTimerCap;

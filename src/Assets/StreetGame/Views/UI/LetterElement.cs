@@ -172,7 +172,7 @@ public class LetterElement : MailElement
 			_letterState = LetterState.FLIPPING;
 			if (!_noAchievement)
 				AchievementsView.Instance.AchievementEvent (AchievementType.LETTER_OPENED);
-			if (_isFancy)
+			if (_isFancy && !_noAchievement)
 				AchievementsView.Instance.AchievementEvent (AchievementType.STICKER_COUNT);
 			_mailmethod.Invoke ();
 		}

@@ -64,7 +64,7 @@ public class UIShakeFX : MonoBehaviour
             }
             else
             {
-                predict = Vector3.Lerp(_negAngle, _startAngle, p);
+                predict = Vector3.Lerp(_posAngle, _startAngle, p);
             }
 
             transform.eulerAngles = predict;

@@ -38,13 +38,13 @@ public class FXSquashStretch : MonoBehaviour {
                 _xScaleMod = Mathf.Lerp(1.0f, 0.5f, _timer / _timerGoal);
                 _yScaleMod = Mathf.Lerp(1.0f, 1.4f, _timer / _timerGoal);
 
-                transform.localScale = _modScale;
-
-                _modScale.x = _xScaleMod;
-                _modScale.y = _yScaleMod;
+                _modScale.x = _startScale.x * _xScaleMod;
+                _modScale.y = Mathf.Abs(_startScale.y) * _yScaleMod;
                 
                 if (Reverse)
                     _modScale.y *= -1.0f;
+
+                transform.localScale = _modScale;
 
                 if (_timer > _timerGoal)
                 {
@@ -57,8 +57,8 @@ public class FXSquashStretch : MonoBehaviour {
                 _xScaleMod = Mathf.Lerp(0.5f, 1.0f, _timer / _timerGoal);
                 _yScaleMod = Mathf.Lerp(1.4f, 1.0f, _timer / _timerGoal);
 
-                _modScale.x = _xScaleMod;
-                _modScale.y = _yScaleMod;
+                _modScale.x = _startScale.x * _xScaleMod;
+                _modScale.y = Mathf.Abs(_startScale.y) * _yScaleMod;
 
                 if (Reverse)
                     _modScale.y *= -1.0f;

@@ -70,6 +70,7 @@ public class BG_PhoneFX : MonoBehaviour {
             _shaking = true;
             _activated = true;
             _audioBool = false;
+            _genTimer = 0;
         }
         AudioManager.Instance.PlaySFX(SFX.PhoneRinging1, 1.0f);
     }

@@ -888,11 +888,11 @@ public class UIPanelView : UIView
     {
         if (!StreetManagerView.Instance.PigeonsFlying() && !_cameraView.activeSelf && !_collectionView.activeSelf && !_journalView.activeSelf && !_storeView.activeSelf && !_personView.activeSelf && !_refitView.activeSelf)
         {
-            if (UIList.Count > 0 && UIList[0].CheckIfReady())
+            if (UIList.Count > 0 && UIList[0].CheckIfReady() && _toggledOn != toggleDown)
             {
                 if (!toggleDown)
                 {
-                    if (!_toggledOn)
+                    if (_toggledOn)
                     {
                         ToggleTab();
                     }

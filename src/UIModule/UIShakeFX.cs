@@ -6,7 +6,6 @@ public class UIShakeFX : MonoBehaviour
     private Vector3 _startAngle;
     //where it needs to end
     private Vector3 _posAngle;
-    private Vector3 _negAngle;
 
     //Timer for following frames
     private float _timer;
@@ -25,17 +24,14 @@ public class UIShakeFX : MonoBehaviour
         _slot = GetComponent<StreetSlotElement>();
 
         _posAngle = _startAngle;
-        _negAngle = _startAngle;
 
         if(!Reverse)
         { 
             _posAngle.z += 10f;
-            _negAngle.z -= 10f;
         }
         else
         {
             _posAngle.z -= 10f;
-            _negAngle.z += 10f;
         }
     }
 

@@ -892,10 +892,7 @@ public class UIPanelView : UIView
             {
                 if (!toggleDown)
                 {
-                    if (_toggledOn)
-                    {
-                        ToggleTab();
-                    }
+                    ToggleTab();
                     _toggledOn = false;
                     _droppedDown = _toggledOn;
 
@@ -906,10 +903,7 @@ public class UIPanelView : UIView
                 }
                 else
                 {
-                    if(!_toggledOn)
-                    {
-                        ToggleTab();
-                    }
+                    ToggleTab();
                     _toggledOn = true;
                     _droppedDown = _toggledOn;
 

@@ -19,9 +19,9 @@ public class BuildingPanelView : UIView
     public Sprite GoldPig;
     public Sprite RegPig;
 
-    private Color32 Fade = new Color32((byte)159, (byte)159, (byte)159, (byte)120);
+    private Color32 Fade = new Color32(159, 159, 159, 120);
     private Item _item;
-    private int _savedInt;
+    private int _selectedIndex;
     private PlayerStatsFile _playerStats;
     private Vector3 _oldMeterRot;
     private Vector3 _newMeterRot;
@@ -210,7 +210,7 @@ public class BuildingPanelView : UIView
             ActiveObj.sprite = StreetAssets.Instance.GetProvisionSprite(_item.ActiveProvision.AssetName);
             Vector3 v = Vector3.zero;
             float d = 110;
-            d *= ((float)building.ActiveProvision.GetHealth() / (float)building.ActiveProvision.Health);
+            d *= ((float)building.ActiveProvision.GetHealth() / building.ActiveProvision.Health);
             d -= 55;
             v.z = -1 * d;
             _newMeterRot = v;
@@ -287,7 +287,7 @@ public class BuildingPanelView : UIView
             ActiveObj.sprite = StreetAssets.Instance.GetProvisionSprite(_item.ActiveProvision.AssetName);
             Vector3 v = Vector3.zero;
             float d = 110;
-            d *= ((float)_item.ActiveProvision.GetHealth() / (float)_item.ActiveProvision.Health);
+            d *= ((float)_item.ActiveProvision.GetHealth() / _item.ActiveProvision.Health);
             d -= 55;
             v.z = -1 * d;
             _newMeterRot = v;
@@ -323,7 +323,7 @@ public class BuildingPanelView : UIView
         }
 
         AudioManager.Instance.PlayFX(SoundEffect.BUTTON_CLICK, 1f);
-        _savedInt = i;
+        _selectedIndex = i;
         if (_item.ActiveProvision.GetHealth() > 0)
         {
             ConfirmationPanel.SetActive(true);
@@ -339,7 +339,7 @@ public class BuildingPanelView : UIView
     {
         ConfirmationPanel.SetActive(false);
         AudioManager.Instance.PlayFX(SoundEffect.ITEM_PURCHASE, 1f);
-        StreetManagerView.Instance.HandleProvisionCreation(_item, _item.ProvisionList[_savedInt], Array.IndexOf(StreetManagerView.Instance.ItemManager.ActiveItemArray, _item));
+        StreetManagerView.Instance.HandleProvisionCreation(_item, _item.ProvisionList[_selectedIndex], Array.IndexOf(StreetManagerView.Instance.ItemManager.ActiveItemArray, _item));
         InternalSetUp();
     }
 

@@ -268,10 +268,10 @@ public class CollectionView : dranevel.UI.UIView {
         }
     }
 
-    private void UpdatePageCount(int i) {
+    private void UpdatePageCount(int personCount) {
         _pageNum = 0;
-        _pageCap = i / _picCount;
-        if (_pageCap * _picCount < i) {
+        _pageCap = personCount / _picCount;
+        if (_pageCap * _picCount < personCount) {
             _pageCap++;
         }
         if (_pageCap < 1) {

@@ -33,7 +33,7 @@ public class PersonInfoView : dranevel.UI.UIView {
         }
 
         _curPerson = newPer;
-        int i = _curPerson.GetID();
+        int personId = _curPerson.GetID();
         PersonName.text = _curPerson.Name;
         VistCountText.text = "Visits: " + _curPerson.GetVisitCount().ToString();
         HobbyText.text = "- " + _curPerson.HobbyText; ;
@@ -48,20 +48,20 @@ public class PersonInfoView : dranevel.UI.UIView {
         }
 
         if (_curPerson.GetVisitCount() > 0) {
-            string temp = string.Empty;
+            string favoriteItem = string.Empty;
             int highestNumber = 0;
 
             foreach (var dict in _curPerson.VisitLogDictionary) {
                 if (dict.Value > highestNumber) {
                     highestNumber = dict.Value;
-                    temp = dict.Key;
+                    favoriteItem = dict.Key;
                 }
             }
-            Debug.Log(temp);
+            Debug.Log(favoriteItem);
 
-            Sprite tempsprite = StreetAssets.Instance.GetItemSprite(temp);
+            Sprite tempsprite = StreetAssets.Instance.GetItemSprite(favoriteItem);
             if (tempsprite == null) {
-                tempsprite = StreetAssets.Instance.GetProvisionSprite(temp);
+                tempsprite = StreetAssets.Instance.GetProvisionSprite(favoriteItem);
             }
             FavoriteItem0.sprite = tempsprite;
             FavoriteItem0.gameObject.SetActive(true);
@@ -69,7 +69,7 @@ public class PersonInfoView : dranevel.UI.UIView {
             FavoriteItem0.gameObject.SetActive(false);
         }
 
-        Sprite newsprite = PictureManager.Instance.LoadSpriteFromPersonCatalog(i, _curPerson.PictureID);
+        Sprite newsprite = PictureManager.Instance.LoadSpriteFromPersonCatalog(personId, _curPerson.PictureID);
         if (newsprite) {
             PersonPic.sprite = newsprite;
             PersonPic.color = Color.white;
@@ -79,7 +79,7 @@ public class PersonInfoView : dranevel.UI.UIView {
 
         for (int j = 0; j < Elements.Count; j++) {
             _tempElement = (PersonMomentElement)(Elements[j]);
-            newsprite = PictureManager.Instance.LoadSpriteFromPersonCatalog(i, j);
+            newsprite = PictureManager.Instance.LoadSpriteFromPersonCatalog(personId, j);
             if (newsprite) {
                 _tempElement.Picture.enabled = true;
                 _tempElement.Picture.sprite = newsprite;

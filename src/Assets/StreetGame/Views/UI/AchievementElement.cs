@@ -42,8 +42,7 @@ public class AchievementElement : ListElement
 		if (_achievement.AchievementEarned || _achievement.CurrentCount == -1) {
 			SetClaimed ();
 		} else {
-			float goal = (float)_achievement.CurrentCount / (float)_achievement.GoalCount;
-			ClaimImage.fillAmount = goal;
+			ClaimImage.fillAmount = (float)_achievement.CurrentCount / _achievement.GoalCount;
 
 			if (_achievement.CurrentCount >= _achievement.GoalCount) {
 				ClaimButton.interactable = true;

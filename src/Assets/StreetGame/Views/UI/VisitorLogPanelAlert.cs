@@ -37,7 +37,7 @@ public class VisitorLogPanelAlert : UIView
 	private List<FirstVisitLog> FirstVisitLogList;
 	private List<ArchiveLetter> ArchiveLetterList;
 	private PlayerStatsFile _playerStats;
-	private VisitElement newItem;
+	private VisitElement _visitLogPrefab;
 	private int _posIndex,
 		_startPosIndex,
 		_activePosIndex;
@@ -83,7 +83,7 @@ public class VisitorLogPanelAlert : UIView
 		base.OnActivate ();
 		_dragInfo = StreetManagerView.Instance.DragInfo;
 		_mailList = new List<GameObject> ();
-		newItem = Resources.Load<VisitElement> ("Prefabs/UIElements/VisitLogElement");
+		_visitLogPrefab = Resources.Load<VisitElement> ("Prefabs/UIElements/VisitLogElement");
 		VistorLogUIList.gameObject.SetActive (false);
 		VisitLogList = StreetManagerView.Instance.VisitLogList;
 		FirstVisitLogList = StreetManagerView.Instance.FirstVisitLogList;
@@ -111,7 +111,7 @@ public class VisitorLogPanelAlert : UIView
 				_CurMail = "L";
 			CreateVisitLogLetter ();
 			for (int i = 0; i < VisitLogList.Count; i++) {
-				VisitElement newlog = Instantiate (newItem, Vector3.zero, Quaternion.identity);
+				VisitElement newlog = Instantiate (_visitLogPrefab, Vector3.zero, Quaternion.identity);
 				newlog.Setup (VisitLogList [i]);
 				newlog.objLayout.preferredHeight *= 2;
 				VistorLogUIList.AddListElement (newlog);

@@ -11,7 +11,7 @@ public class BG_PhoneFX : MonoBehaviour {
     private int _shakeCount;
     private int _ringCount;
     private bool _shaking;
-    private bool _audioBool;
+    private bool _ringPlayed;
     private float _genTimer;
 
     void Update()
@@ -46,10 +46,10 @@ public class BG_PhoneFX : MonoBehaviour {
                 ++_ringCount;
                 _shaking = true;
             }
-            if(_genTimer > 2.1f && !_audioBool)
+            if(_genTimer > 2.1f && !_ringPlayed)
             {
                 AudioManager.Instance.PlaySFX(SFX.PhoneRinging1, 1.0f);
-                _audioBool = true;
+                _ringPlayed = true;
             }
 
 
@@ -69,7 +69,7 @@ public class BG_PhoneFX : MonoBehaviour {
             AchievementsView.Instance.AchievementEvent(AchievementType.PHONEFX_FOUND);
             _shaking = true;
             _activated = true;
-            _audioBool = false;
+            _ringPlayed = false;
             _genTimer = 0;
         }
         AudioManager.Instance.PlaySFX(SFX.PhoneRinging1, 1.0f);

@@ -41,9 +41,9 @@ public class BG_TrainFX : MonoBehaviour {
                 _active = false;
                 this.transform.position = Vector3.Lerp(_startPos, _goalPos, (_timer / _timerGoal));
                 _rectTransform.anchoredPosition = new Vector2(0, 0);
-                foreach(Image i in TrainList)
+                foreach(Image train in TrainList)
                 {
-                    i.gameObject.SetActive(false);
+                    train.gameObject.SetActive(false);
                 }
             }
         }

@@ -69,10 +69,10 @@ public class HoldLayout : MonoBehaviour {
         public float SpriteScale;
         public Vector3 SpritePositionMod;
         public Vector3 SpriteRotationMod;
-        public SizePair(string str, float flt, Vector3 positionMod, Vector3 rotationMod)
+        public SizePair(string spriteName, float spriteScale, Vector3 positionMod, Vector3 rotationMod)
         {
-            this.SpriteName = str;
-            this.SpriteScale = flt;
+            this.SpriteName = spriteName;
+            this.SpriteScale = spriteScale;
             this.SpritePositionMod = positionMod;
             this.SpriteRotationMod = rotationMod;
         }

@@ -242,12 +242,12 @@ public class ItemManager {
         return itemFiles;
     }
 
-    public int GetItemPigVal(string _assetName)
+    public int GetItemPigVal(string assetName)
     {
         int pv = 0;
         for(int i = 0; i < ItemList.Count; i++)
         {
-            if(ItemList[i].ItemAssetID == _assetName)
+            if(ItemList[i].ItemAssetID == assetName)
             {
                 pv = ItemList[i].PigeonValue;
                 break;
@@ -258,16 +258,16 @@ public class ItemManager {
 
     public Item GetItemByName(string name)
     {
-        Item i = null;
+        Item item = null;
         for(int j = 0; j < ItemList.Count; j++)
         {
             if(name == ItemList[j].ItemName)
             {
-                i = ItemList[j];
+                item = ItemList[j];
                 break;
             }
         }
-        return i;
+        return item;
     }
 
 

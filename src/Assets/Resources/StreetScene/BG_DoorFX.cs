@@ -72,7 +72,7 @@ public class BG_DoorFX : MonoBehaviour {
             if (_knockCount > 1)
             {
                 ToggleDoor();
-                if (_ps.Time == DayTime.NIGHT || (int)_ps.Time==0)
+                if (_ps.Time == DayTime.NIGHT || _ps.Time == DayTime.DAWN)
                 { 
                     AudioManager.Instance.PlaySFX(SFX.SpookyNoise1, 1f);
                     AchievementsView.Instance.AchievementEvent(AchievementType.FXSPOOKY_DOOR);
@@ -96,7 +96,7 @@ public class BG_DoorFX : MonoBehaviour {
         {
             DoorImage.sprite = DoorOpen_Day;
         }
-        else if (_ps.Time == DayTime.NIGHT || (int)_ps.Time == 0)
+        else if (_ps.Time == DayTime.NIGHT || _ps.Time == DayTime.DAWN)
         {
             DoorImage.sprite = DoorOpen_Night;
         }

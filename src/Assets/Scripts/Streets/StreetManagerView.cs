@@ -768,15 +768,15 @@ public class StreetManagerView : UIView
         // Setup default scene if no data exists.
         else
         {
-            _selectedSlotID = 0;
+            _selectedSlotID = TruckIndex;
             _selectedSlotItem = ItemManager.GetItemByName("Treat Truck");
             HandleItemCreation(true);
 
-            _selectedSlotID = 8;
+            _selectedSlotID = CartIndex;
             _selectedSlotItem = ItemManager.GetItemByName("The Stand");
             HandleItemCreation(true);
 
-            _selectedSlotID = 16;
+            _selectedSlotID = ShopIndex;
             _selectedSlotItem = ItemManager.GetItemByName("Subway Stand");
             HandleItemCreation(true);
         }

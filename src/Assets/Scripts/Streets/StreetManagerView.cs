@@ -990,8 +990,8 @@ public class StreetManagerView : UIView
     /// <summary>
     /// Updates the scene.
     /// </summary>
-    /// <param name="num">The num.</param>
-    public void UpdateScene(int num = 0)
+    /// <param name="forcedTurns">Turns to run instead of the time passed, if above zero.</param>
+    public void UpdateScene(int forcedTurns = 0)
     {
         // Handling the logic of how much time has passed between the two scenarios.
         int timePassed;
@@ -1012,9 +1012,9 @@ public class StreetManagerView : UIView
             }
         }
 
-        if(num > 0)
+        if(forcedTurns > 0)
         {
-            timePassed = num;
+            timePassed = forcedTurns;
         }
 
         // Handling the rest of turn logic.
@@ -1814,18 +1814,18 @@ public class StreetManagerView : UIView
     /// <param name="personOrigin">Person origin.</param>
     public void AddPigeons(int pigeonCount, Person personOrigin)
     {
-        int personVec = personOrigin.SavedAttraction.InterestVisualElement.SlotIndex;
+        int slotIndex = personOrigin.SavedAttraction.InterestVisualElement.SlotIndex;
 
         // Chance taken off for the invalid stuff oh well.
         bool fixProbability = UnityEngine.Random.Range(0f,100f) > 8;
 
         if ((personOrigin.PigeonValue / 10f * 3f) < UnityEngine.Random.Range(0f,100f) && fixProbability)
         {
-            _pigeonManager.AddPigeons((int)(personOrigin.PigeonValue * personOrigin.SavedAttraction.AttractionValue / 10f) + UnityEngine.Random.Range(0, 4), Pigeon.PigeonType.REGULAR, personVec, true);
+            _pigeonManager.AddPigeons((int)(personOrigin.PigeonValue * personOrigin.SavedAttraction.AttractionValue / 10f) + UnityEngine.Random.Range(0, 4), Pigeon.PigeonType.REGULAR, slotIndex, true);
         }
         else
         {
-            _pigeonManager.AddPigeons(1, Pigeon.PigeonType.GOLD, personVec, false);
+            _pigeonManager.AddPigeons(1, Pigeon.PigeonType.GOLD, slotIndex, false);
         }
         SaveData("AddPigeons");
     }

@@ -1641,13 +1641,13 @@ public class StreetManagerView : UIView
             // The "NIGHT" instances of TIME can become DAY or NIGHT so we need to handle it differently.
             if (dt == DayTime.DAY || dt == DayTime.MORNING)
         {
-            StreetSlotElement temp = (StreetSlotElement)Elements[0];
+            StreetSlotElement temp = (StreetSlotElement)Elements[TruckIndex];
             string currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] == 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage.Remove(currentSlotImage.Length - 1)))
             {
                 temp.SlotImage.sprite = StreetAssets.Instance.GetBuildingSprite(currentSlotImage.Remove(currentSlotImage.Length - 1));
             }
-            temp = (StreetSlotElement)Elements[8];
+            temp = (StreetSlotElement)Elements[CartIndex];
             currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] == 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage.Remove(currentSlotImage.Length - 1)))
             {
@@ -1661,13 +1661,13 @@ public class StreetManagerView : UIView
         }
         else if(dt == DayTime.NIGHT || dt == DayTime.NONE)
         {
-            StreetSlotElement temp = (StreetSlotElement)Elements[0];
+            StreetSlotElement temp = (StreetSlotElement)Elements[TruckIndex];
             string currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] != 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage + "N"))
             {
                 temp.SlotImage.sprite = StreetAssets.Instance.GetBuildingSprite(currentSlotImage + "N");
             }
-            temp = (StreetSlotElement)Elements[8];
+            temp = (StreetSlotElement)Elements[CartIndex];
             currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] != 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage + "N"))
             {
@@ -1681,13 +1681,13 @@ public class StreetManagerView : UIView
         }
         else
         {
-            StreetSlotElement temp = (StreetSlotElement)Elements[0];
+            StreetSlotElement temp = (StreetSlotElement)Elements[TruckIndex];
             string currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] == 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage.Remove(currentSlotImage.Length - 1)))
             {
                 temp.SlotImage.sprite = StreetAssets.Instance.GetBuildingSprite(currentSlotImage.Remove(currentSlotImage.Length - 1));
             }
-            temp = (StreetSlotElement)Elements[8];
+            temp = (StreetSlotElement)Elements[CartIndex];
             currentSlotImage = temp.SlotImage.sprite.name;
             if (currentSlotImage[currentSlotImage.Length - 1] == 'N' && StreetAssets.Instance.BuildingSpriteExists(currentSlotImage.Remove(currentSlotImage.Length - 1)))
             {
@@ -2096,8 +2096,8 @@ public class StreetManagerView : UIView
 
         if(AchievementsView.Instance)
         {
-            string achievementssJson = JsonConvert.SerializeObject(AchievementsView.Instance.SaveAchievements());
-            PlayerPrefs.SetString("ACHIEVEMENT_DATA", achievementssJson);
+            string achievementsJson = JsonConvert.SerializeObject(AchievementsView.Instance.SaveAchievements());
+            PlayerPrefs.SetString("ACHIEVEMENT_DATA", achievementsJson);
 
             string dailiesJson = JsonConvert.SerializeObject(AchievementsView.Instance.SaveDailyAchievements());
             PlayerPrefs.SetString("DAILY_ACHIEVEMENT_DATA", dailiesJson);

@@ -149,13 +149,13 @@ public class TimeManager : MonoBehaviour
             HandleBGUpdates();
 
             // lets first get what current segment of the game we are on
-            int curSeg = (int)_playerStats.TurnCount / (int)DayCount;
+            int curSeg = _playerStats.TurnCount / DayCount;
 
             // how far we are into the current day
             int minusSeg = _playerStats.TurnCount - curSeg * DayCount;
 
             // get our new time based on where we are in a cycle of a day
-            int newTime = minusSeg / (int)DaySegement;
+            int newTime = minusSeg / DaySegement;
 
             // if it's not the same, update
             if ((int)_playerStats.Time != newTime)
@@ -246,14 +246,14 @@ public class TimeManager : MonoBehaviour
         }
     }
 
-    public void HandleClouds(float tempFloat)
+    public void HandleClouds(float offset)
     {
         Vector3 cloudLocation;
         for (int i = 0; i < _cloudList.Count; i++)
         {
             cloudLocation = _cloudList[i].transform.localPosition;
 
-            cloudLocation.x = _cloudLocList[i] + tempFloat * Screen.width;
+            cloudLocation.x = _cloudLocList[i] + offset * Screen.width;
 
             _cloudList[i].transform.localPosition = cloudLocation;
         }

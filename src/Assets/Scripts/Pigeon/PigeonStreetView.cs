@@ -310,16 +310,16 @@ public class PigeonStreetView : UIView
 
 	public bool ArePigeonsFlying()
 	{
-		bool noPigeons = false;
+		bool pigeonsFlying = false;
 		for (int i = 0; i < ActivePigeonObjectsArray.Length; i++)
 		{
 			if(ActivePigeonObjectsArray[i])
 			{
 				if(ActivePigeonObjectsArray[i].GetComponent<FlyingPigeon>())
-					noPigeons = true;
+					pigeonsFlying = true;
 			}
 		}
-		return noPigeons;
+		return pigeonsFlying;
 	}
 
 	public void ClickPigeon(int id)

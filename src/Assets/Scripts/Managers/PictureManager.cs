@@ -148,18 +148,18 @@ public class PictureManager : MonoBehaviour
 
     public bool CheckForPicturesByPersonID(int perID)
     {
-        bool t = false;
+        bool found = false;
 
         for (int i = 0; i < _pictureList.Count; i++)
         {
             if (_pictureList[i].PersonID == perID)
             {
-                t = true;
+                found = true;
                 break;
             }
         }
 
-        return t;
+        return found;
     }
     //debug functions to make sure the cameara takes pictures
     public void DebugPictureCount()

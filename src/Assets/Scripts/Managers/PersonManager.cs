@@ -43,12 +43,12 @@ public class PersonManager
         {
             for (int i = 0; i < amt; i++)
             {
-                var a = Random.Range(0, PersonList.Count);
-                if (!PersonList[a].IsActive() && PersonList[a].CheckForTime(dTime) && PersonList[a].IncrementTimeSoFar(PersonList[a].AreNeedsMet()))
+                var index = Random.Range(0, PersonList.Count);
+                if (!PersonList[index].IsActive() && PersonList[index].CheckForTime(dTime) && PersonList[index].IncrementTimeSoFar(PersonList[index].AreNeedsMet()))
                 {
-                    if (PersonList[a].GetChance() > Random.Range(0.5f, 1f))
+                    if (PersonList[index].GetChance() > Random.Range(0.5f, 1f))
                     {
-                        CheckAndCreateActivePerson(a, PersonList[a].SavedAttraction);
+                        CheckAndCreateActivePerson(index, PersonList[index].SavedAttraction);
                     }
                 }
             }
@@ -166,11 +166,11 @@ public class PersonManager
 
             Animator anim = newActivePerson.PersonObj.GetComponent<Animator>();
 
-            var count = anim.GetLayerIndex(PersonList[personID].AssetName);
+            var layerIndex = anim.GetLayerIndex(PersonList[personID].AssetName);
 
-            if (count > 0)
+            if (layerIndex > 0)
             {
-                anim.SetLayerWeight(count, 1);
+                anim.SetLayerWeight(layerIndex, 1);
 
                 if (destinationAttraction.ObjAssetName == PersonList[personID].SpecialObject)
                 {
@@ -223,7 +223,7 @@ public class PersonManager
                 newActivePerson.PersonObj.transform.position = availableSpace.position;
                 newActivePerson.PersonObj.transform.rotation = availableSpace.rotation;
                 newActivePerson.PersonObj.transform.SetParent(destinationAttraction.InterestVisualElement.transform);
-                var desa = newActivePerson.PersonObj.transform.parent.transform.GetSiblingIndex();
+                var slotSiblingIndex = newActivePerson.PersonObj.transform.parent.transform.GetSiblingIndex();
                 if (destinationAttraction.AttractionLayout.BuildingPositionsLayers.Count > changePos)
                 {
                     if (destinationAttraction.AttractionLayout.BuildingPositionsLayers[changePos] == 1)
@@ -233,7 +233,7 @@ public class PersonManager
                         if (st.SlotType != ItemType.BUILDING)
                         {
                             newActivePerson.PersonObj.transform.SetParent(newActivePerson.PersonObj.transform.parent.parent);
-                            newActivePerson.PersonObj.transform.SetSiblingIndex(desa);
+                            newActivePerson.PersonObj.transform.SetSiblingIndex(slotSiblingIndex);
                         }
                     }
                 }
@@ -284,11 +284,11 @@ public class PersonManager
 
             Animator anim = newActivePerson.PersonObj.GetComponent<Animator>();
 
-            var count = anim.GetLayerIndex(PersonList[personID].AssetName);
+            var layerIndex = anim.GetLayerIndex(PersonList[personID].AssetName);
 
-            if (count > 0)
+            if (layerIndex > 0)
             {
-                anim.SetLayerWeight(count, 1);
+                anim.SetLayerWeight(layerIndex, 1);
 
                 if (destinationAttraction.ObjAssetName == PersonList[personID].SpecialObject)
                 {
@@ -342,7 +342,7 @@ public class PersonManager
                 newActivePerson.PersonObj.transform.position = availableSpace.position;
                 newActivePerson.PersonObj.transform.rotation = availableSpace.rotation;
                 newActivePerson.PersonObj.transform.SetParent(destinationAttraction.InterestVisualElement.transform);
-                var desa = newActivePerson.PersonObj.transform.parent.transform.GetSiblingIndex();
+                var slotSiblingIndex = newActivePerson.PersonObj.transform.parent.transform.GetSiblingIndex();
                 if (destinationAttraction.AttractionLayout.BuildingPositionsLayers.Count > changePos)
                 {
                     if (destinationAttraction.AttractionLayout.BuildingPositionsLayers[changePos] == 1)
@@ -352,7 +352,7 @@ public class PersonManager
                         if (st.SlotType != ItemType.BUILDING)
                         {
                             newActivePerson.PersonObj.transform.SetParent(newActivePerson.PersonObj.transform.parent.parent);
-                            newActivePerson.PersonObj.transform.SetSiblingIndex(desa);
+                            newActivePerson.PersonObj.transform.SetSiblingIndex(slotSiblingIndex);
                         }
                     }
                 }

@@ -34,24 +34,24 @@ public class LocalNotificationManager : MonoBehaviour
         NotificationManager.CancelAll();
 
         //initialize alert srins
-        string alertStr = string.Empty;
-        string alertStr2 = "Open Central Bark and refill at the " + truckName + ".";
+        string title = string.Empty;
+        string message = "Open Central Bark and refill at the " + truckName + ".";
 
         //checks wheather alert should be set off
         if (minutesLeft > 5)
         {
-            alertStr = itemName + " is about to run out!";
+            title = itemName + " is about to run out!";
 
-            FireNotification(alertStr, alertStr2, minutesLeft - 5);
+            FireNotification(title, message, minutesLeft - 5);
         }
 
         //checks whether more than half of the total time is left
         var ratio = minutesLeft / totalMinutes;
         if (ratio > 0.5)
         {
-            alertStr = itemName + " is half gone!";
+            title = itemName + " is half gone!";
 
-            FireNotification(alertStr, alertStr2, minutesLeft - (totalMinutes / 2));
+            FireNotification(title, message, minutesLeft - (totalMinutes / 2));
 
         }
     }
@@ -59,11 +59,11 @@ public class LocalNotificationManager : MonoBehaviour
     /// <summary>
     /// Builds the notification
     /// </summary>
-    /// <param name="alertStr">Title</param>
-    /// <param name="alertStr2">Message</param>
+    /// <param name="title">Title</param>
+    /// <param name="message">Message</param>
     /// <param name="minutesLeft">How long to alert in</param>
-    private void FireNotification(string alertStr, string alertStr2, float minutesLeft)
+    private void FireNotification(string title, string message, float minutesLeft)
     {
-        NotificationManager.Send(TimeSpan.FromMinutes(minutesLeft), alertStr, alertStr2, new Color(1, 0.3f, 0.15f), NotificationIcon.Bell);
+        NotificationManager.Send(TimeSpan.FromMinutes(minutesLeft), title, message, new Color(1, 0.3f, 0.15f), NotificationIcon.Bell);
     }
 }

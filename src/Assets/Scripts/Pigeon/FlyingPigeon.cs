@@ -17,7 +17,7 @@ public class FlyingPigeon : MonoBehaviour
 
     private float t;
 
-    private float _changeInStreetPos; // saves the last position of the street
+    private float _lastStreetPos; // saves the last position of the street
 
     private int _inc;
 
@@ -54,7 +54,7 @@ public class FlyingPigeon : MonoBehaviour
         _secondPos = _firstPos + new Vector3(0, Screen.height / 2.0f, 0.0f);
         _secondPosSave = _secondPos;
 
-        _changeInStreetPos = transform.parent.transform.localPosition.x;
+        _lastStreetPos = transform.parent.transform.localPosition.x;
 
         _flipTimerGoal = UnityEngine.Random.Range(_flipTimeMin, _flipTimeMax);
     }
@@ -64,15 +64,15 @@ public class FlyingPigeon : MonoBehaviour
     {
         _pigeonAnimator.SetTrigger("Fly");
         // update start value
-        if (_changeInStreetPos != transform.parent.transform.localPosition.x)
+        if (_lastStreetPos != transform.parent.transform.localPosition.x)
         {
-            float temp = transform.parent.transform.localPosition.x - _changeInStreetPos;
+            float temp = transform.parent.transform.localPosition.x - _lastStreetPos;
 
             _firstPos.x += (temp / 13);
             _secondPos.x += (temp / 13);
             _startPos.x += (temp / 13);
 
-            _changeInStreetPos = transform.parent.transform.localPosition.x;
+            _lastStreetPos = transform.parent.transform.localPosition.x;
         }
 
         _timeCount += Time.deltaTime;
@@ -136,7 +136,7 @@ public class FlyingPigeon : MonoBehaviour
         _secondPos = _firstPos + new Vector3(0, 40, 0.0f);
         _secondPosSave = _secondPos;
 
-        _changeInStreetPos = transform.parent.transform.localPosition.x;
+        _lastStreetPos = transform.parent.transform.localPosition.x;
 
         _inc = 0;
         _lerpTime = 2.0f;

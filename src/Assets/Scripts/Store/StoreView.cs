@@ -587,15 +587,15 @@ public class StoreView : dranevel.UI.UIView
 
     // this function is used to get the store owned items percent
     private int getOwnedPercent() {
-        int DivideNumber = 0;
+        int ownedCount = 0;
         for (int i = 0; i < _sortedItemList.Count; i++) {
 
             if (_sortedItemList[i].IsOwned == true) {
-                DivideNumber++;
+                ownedCount++;
             }
         }
 
-        float numbertoPercent = (float)DivideNumber / (float)_sortedItemList.Count;
+        float numbertoPercent = (float)ownedCount / _sortedItemList.Count;
         return (int)(numbertoPercent * 100);
     }
 
@@ -918,7 +918,7 @@ public class StoreView : dranevel.UI.UIView
     }
 
     // checks whether any item in the store is owned
-    bool GetOwnedCount() {
+    bool AnyItemOwned() {
         for (int i = 0; i < _sortedItemList.Count; i++) {
             if (_sortedItemList[i].IsOwned) {
                 return true;

@@ -57,7 +57,7 @@ public class AchievementObject
 
     public void CalcPercentEarned()
     {
-        PercentEarned = (float)CurrentCount / (float)GoalCount;
+        PercentEarned = (float)CurrentCount / GoalCount;
     }
 }
 

@@ -7,10 +7,10 @@ public class AchievementSaveData
     public int AchievementCountGoal;
     public bool AchievementClaimed;
 
-    public AchievementSaveData(int num, int numGoal, bool taken)
+    public AchievementSaveData(int count, int countGoal, bool taken)
     {
-        AchievementCount = num;
-        AchievementCountGoal = numGoal;
+        AchievementCount = count;
+        AchievementCountGoal = countGoal;
         AchievementClaimed = taken;
     }
 }
@@ -25,10 +25,10 @@ public class DailyAchievementSaveData
     public int Reward;
     public bool Earned;
 
-    public DailyAchievementSaveData(int num, int numGoal, string name, string desc, int reward, bool earned, string assetName = "")
+    public DailyAchievementSaveData(int count, int countGoal, string name, string desc, int reward, bool earned, string assetName = "")
     {
-        AchievementCount = num;
-        AchievementCountGoal = numGoal;
+        AchievementCount = count;
+        AchievementCountGoal = countGoal;
         AchievementName = name;
         AchievementDesc = desc;
         AssetName = assetName;

@@ -238,8 +238,8 @@ public class AchievementsView : UIView
 
     private void SetUpUIList()
     {
-        List<AchievementObject> tempList = new List<AchievementObject>();
-        List<AchievementObject> tempList2 = new List<AchievementObject>();
+        List<AchievementObject> generalList = new List<AchievementObject>();
+        List<AchievementObject> dailyList = new List<AchievementObject>();
 
         for (int i = 0; i < AchievementsList.Count; i++)
         {
@@ -255,7 +255,7 @@ public class AchievementsView : UIView
             }
 
             newObj.OriginalAchievementObj = AchievementsList[i];
-            tempList.Add(newObj);
+            generalList.Add(newObj);
 
         }
         for (int i = 0; i < DailyAchievementsList.Count; i++)
@@ -272,27 +272,27 @@ public class AchievementsView : UIView
             }
 
             newObj.OriginalAchievementObj = DailyAchievementsList[i];
-            tempList2.Add(newObj);
+            dailyList.Add(newObj);
 
         }
-        tempList.Sort(delegate (AchievementObject e1, AchievementObject e2) { return e2.PercentEarned.CompareTo(e1.PercentEarned); });
+        generalList.Sort(delegate (AchievementObject e1, AchievementObject e2) { return e2.PercentEarned.CompareTo(e1.PercentEarned); });
 
-        for (int i = 0; i < tempList.Count; i++)
+        for (int i = 0; i < generalList.Count; i++)
         {
             _selectedElement = (Instantiate(AchievementPrefab, Vector3.zero, Quaternion.identity));
-            _selectedElement.SetUpElement(tempList[i]);
+            _selectedElement.SetUpElement(generalList[i]);
             GeneralAchievementUIList.AddListElement(_selectedElement);
-            tempList[i].Element = _selectedElement;
+            generalList[i].Element = _selectedElement;
         }
 
-        tempList2.Sort(delegate (AchievementObject e1, AchievementObject e2) { return e2.PercentEarned.CompareTo(e1.PercentEarned); });
+        dailyList.Sort(delegate (AchievementObject e1, AchievementObject e2) { return e2.PercentEarned.CompareTo(e1.PercentEarned); });
 
-        for (int i = 0; i < tempList2.Count; i++)
+        for (int i = 0; i < dailyList.Count; i++)
         {
             _selectedElement = (Instantiate(AchievementPrefab, Vector3.zero, Quaternion.identity));
-            _selectedElement.SetUpElement(tempList2[i]);
+            _selectedElement.SetUpElement(dailyList[i]);
             DailyAchievementUIList.AddListElement(_selectedElement);
-            tempList2[i].Element = _selectedElement;
+            dailyList[i].Element = _selectedElement;
         }
     }
 
